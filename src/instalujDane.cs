@@ -52,6 +52,8 @@ public class instalujDane : MonoBehaviour {
     public Transform tabelaItemow3;
     public Transform tabelaItemowDolna;
 
+    public GameObject obrotItemu;
+
     private GameObject[] zaladowaneItemy;
     /// <summary>
     /// Filled in Start with every prefab loaded from the "szescianyDoTabeli" resources folder.
@@ -108,6 +110,7 @@ public class instalujDane : MonoBehaviour {
         dane.tabelaItemow = tabelaItemow1;
         dane.tabelaItemow2 = tabelaItemow2;
         dane.tabelaItemowDolna = tabelaItemowDolna;
+        dane.obrotItemu = obrotItemu;
 
         // The inspector value maxIloscMCSkins feeds the zombie limit in dane.
         dane.maxIloscZombie = maxIloscMCSkins;

@@ -59,6 +59,7 @@ public class instalujDaneMulti : MonoBehaviour
     /// </summary>
     private void Start()
     {
+        globalData.dane.ponizejPowierzchni = ponizejPowierchni;
         // monety
         if (PlayerPrefs.HasKey("monety"))
         {
@@ -207,9 +208,9 @@ public class instalujDaneMulti : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns off all weapons, stores the name for network sync, refreshes the ammo HUD, and turns
-    /// on the child of the same name. "dlon" returns early, so no weapon object is activated and
-    /// efektBroni is left unchanged.
+    /// Turns off all weapons, stores the name for network sync and in dane for strzelajZbroniMulti,
+    /// refreshes the ammo HUD, and turns on the child of the same name. "dlon" returns early, so
+    /// no weapon object is activated and efektBroni is left unchanged.
     /// </summary>
     public void ustawBron(string bron)
     {
@@ -219,6 +220,7 @@ public class instalujDaneMulti : MonoBehaviour
         }
 
         nazwaWybranejBroni = bron;
+        globalData.dane.nazwaAktualnejBroni = bron;
 
         if (bron == "dlon")
         {

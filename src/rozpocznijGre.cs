@@ -22,10 +22,10 @@ public class rozpocznijGre : MonoBehaviour {
 
         }
 
+        kupioneRzeczy = AMN_PlayerData.GetAvailableSKUs();
         if (PlayerPrefs.HasKey("access"))
             return;
 
-        kupioneRzeczy = AMN_PlayerData.GetAvailableSKUs();
         AMN_Singleton<SA_AmazonBillingManager>.instance.Initialize();
         AMN_Singleton<SA_AmazonBillingManager>.instance.OnPurchaseProductReceived += OnPurchaseProductReceived;
         AMN_Singleton<SA_AmazonBillingManager>.instance.OnGetPurchaseProductsUpdatesReceived += OnGetPurchaseProductsUpdatesReceived;

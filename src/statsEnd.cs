@@ -17,8 +17,8 @@ public class statsEnd : MonoBehaviour {
         txt [2].text = "EXP GAINED: "+PlayerPrefs.GetInt("expGained").ToString();
         txt [3].text = "COINS EARNED: "+PlayerPrefs.GetInt("coinsEarned").ToString();
         // This runs on every Start, so with 4 kills and kwota 25 each load of the screen adds 100
-        // coins.
-        PlayerPrefs.SetInt("coins",PlayerPrefs.GetInt("coins")+enemyskilled*kwota);
+        // coins to the saved total "monety".
+        PlayerPrefs.SetInt("monety",PlayerPrefs.GetInt("monety")+enemyskilled*kwota);
 
     }
 }

@@ -148,7 +148,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 										{
 											stworzonyItem = proxy;
 
-											globalData.dane.obrotItemu.SetActive(true);
+											obrotItemu.SetActive(true);
 
 											globalData.dane.ldi = item.GetComponent<loadDataItemu>();
 										}

@@ -1,0 +1,411 @@
+// The "Multiplayer" scene (lobby, character choice, a bot and the vehicles) as the editor saved it,
+// and the Resources assets the multiplayer scripts load: the player prefab, the bot, the networked effects.
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Examples.Scenes.TouchpadCamera;
+
+public static partial class Scenes
+{
+	// the player prefab's Resources name (lobbyMulti.prefabGracza)
+	public const string GraczMulti = "graczMulti";
+
+	// the children of the player's "bronie", in ammoSprite order; the guns carry a particle
+	static readonly string[] MBronie = { "pistolet", "shotgun", "m16", "minigun", "tesla", "topor", "trucizna", "miotacz", "noz", "pila", "koktajl", "katana", "c4", "granat", "bazooka" };
+	static readonly string[] MStrzelajace = { "pistolet", "shotgun", "m16", "minigun", "tesla", "miotacz" };
+
+	static GameObject MObj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
+	{
+		var go = new GameObject(name);
+		if (parent != null)
+			go.transform.SetParent(parent);
+		go.transform.localPosition = new Vector3(x, y, z);
+		return go;
+	}
+
+	static GameObject MOff(GameObject go)
+	{
+		go.SetActive(false);
+		return go;
+	}
+
+	static Text MText(string name, Transform parent, string text)
+	{
+		var t = MObj(name, parent).AddComponent<Text>();
+		t.text = text;
+		return t;
+	}
+
+	static Button MBtn(string name, Transform parent, UnityAction onClick)
+	{
+		var b = MObj(name, parent).AddComponent<Button>();
+		b.onClick.AddListener(onClick);
+		return b;
+	}
+
+	static BoxCollider MBox(GameObject go, float cy, float x, float y, float z)
+	{
+		var b = go.AddComponent<BoxCollider>();
+		b.center = new Vector3(0, cy, 0);
+		b.size = new Vector3(x, y, z);
+		return b;
+	}
+
+	// n blank clips for a script's array
+	static AudioClip[] MClips(int n)
+	{
+		var c = new AudioClip[n];
+		for (int i = 0; i < n; i++)
+			c[i] = new AudioClip();
+		return c;
+	}
+
+	// buttons the vehicle scripts fill with EventTrigger entries
+	static Transform[] MPrzyciski(Transform parent, params string[] names)
+	{
+		var t = new Transform[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			t[i] = MObj(names[i], parent).transform;
+			t[i].gameObject.AddComponent<Image>();
+			t[i].gameObject.AddComponent<EventTrigger>();
+		}
+		return t;
+	}
+
+	// an inventory table: cell -> holder, where an item sits
+	static Transform MTabela(string name, Transform parent, int cells)
+	{
+		var t = MObj(name, parent).transform;
+		for (int i = 0; i < cells; i++)
+			MObj("slot", MObj("komorka" + i, t).transform);
+		return t;
+	}
+
+	public static void Multiplayer()
+	{
+		MBox(MObj("Ziemia", null, 0, -0.5f, 0), 0, 1000, 1, 1000);
+		MObj("transferOwnership", null).AddComponent<transferOwnershipPhoton>();
+		// mainCharacterCtrlMulti turns it on
+		var timer = MObj("InRoomRoundTimer", null).AddComponent<InRoomRoundTimer>();
+		timer.SecondsPerTurn = 600;
+		timer.enabled = false;
+
+		// the character choice with the lobby's camera, far above the map; hidden once in the room
+		var wybor = MObj("WyborPostaci", null);
+		var kamera = MObj("Main Camera", wybor.transform, 0, 501, 0);
+		kamera.tag = "MainCamera";
+		kamera.AddComponent<Camera>();
+		var wp = wybor.AddComponent<wyborPostaciMulti>();
+		wp.aSource = wybor.AddComponent<AudioSource>();
+		wp.aSource.clip = new AudioClip();
+		wp.wyborPostaci = MObj("znacznik", wybor.transform, -3, 499, 10).transform;
+		for (int i = 0; i < 3; i++)
+		{
+			var p = MObj(i.ToString(), wybor.transform, i * 3 - 3, 500, 10);
+			p.tag = "Player";
+			MBox(p, 0, 1, 2, 1);
+			p.AddComponent<Animator>();
+		}
+
+		var lobby = MObj("Lobby", null).AddComponent<lobbyMulti>();
+		lobby.prefabGracza = GraczMulti;
+		lobby.spawn = MObj("SpawnPoint", null, 0, 1, 0).transform;
+		lobby.ukryjWPokoju = wybor;
+		// the map's bot and vehicles wake once in the room, when my player is the first "Player" they find
+		var mapa = MOff(MObj("Mapa", null)).transform;
+		lobby.pokazWPokoju = mapa.gameObject;
+
+		MBot(MObj("enemy 1_bot", mapa, 0, 0, -30));
+
+		// the vehicles: carTrigger with its trigger sphere, view and hp bar (child 1); child 0 is the camera's target
+		var car = MPojazd("car", "car", mapa, 10, 0);
+		MObj("kola", car.transform.GetChild(0));
+		MObj("karoseria", car.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "car_Col";
+		car.gameObject.AddComponent<VehicleControl>();
+		car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+
+		var robot = MPojazd("robot", "robot", mapa, -10, 0);
+		robot.mojAnimator = robot.gameObject.AddComponent<Animator>();
+		var cc = robot.gameObject.AddComponent<CharacterController>();
+		cc.center = new Vector3(0, 2, 0);
+		cc.height = 4;
+		cc.radius = 1.5f;
+		cc.enabled = false;
+		robot.chCtrl = cc;
+		var nogi = MObj("nogi", robot.transform.GetChild(0));
+		var tulow = MObj("tulow", robot.transform.GetChild(0));
+		MBox(nogi, 1, 2, 2, 2);
+		MBox(tulow, 3, 3, 2, 2);
+		nogi.tag = tulow.tag = "maszyna";
+		robot.robotParts = new[] { nogi, tulow };
+		robot.robot = MObj("bronie", robot.transform, 0, 3, 0).transform;
+		for (int i = 0; i < 3; i++)
+			MObj("wylot", MObj("bron" + i, robot.robot, i - 1, 0, 1).transform);
+
+		var tank = MPojazd("tank", "tank", mapa, 0, 20);
+		MObj("gasienice", tank.transform.GetChild(0));
+		MObj("kadlub", tank.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "tank_Col";
+		tank.gameObject.AddComponent<VehicleControl>();
+		tank.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		tank.robot = MObj("wieza", tank.transform, 0, 1.5f, 0).transform;
+		MObj("wylot", MObj("lufa", tank.robot, 0, 0, 1).transform, 0, 0, 2);
+
+		// standing on its gear, 1 above the ground (airplaneCtrl.wysokoscPodwozia)
+		var samolot = MPojazd("airplane", "airplane", mapa, 20, 20);
+		samolot.transform.position = new Vector3(20, 1, 20);
+		samolot.gameObject.AddComponent<MeshCollider>();
+		var ac = samolot.gameObject.AddComponent<airplaneCtrl>();
+		ac.smiglo = true;
+		ac.enabled = false;
+		MObj("smiglo", samolot.transform, 0, 1, 2).AddComponent<Animator>().enabled = false;
+		samolot.robot = MObj("uzbrojenie", samolot.transform).transform;
+		MObj("zrzut", MObj("bomba", samolot.robot, 0, -0.5f, 0).transform);
+		var dzialka = MObj("dzialka", samolot.robot, 0, 0, 1).transform;
+		MObj("lufaL", dzialka, -1, 0, 0);
+		MObj("lufaP", dzialka, 1, 0, 0);
+	}
+
+	static carTrigger MPojazd(string name, string tag, Transform mapa, float x, float z)
+	{
+		var v = MObj(name, mapa, x, 0, z);
+		v.tag = tag;
+		var pv = v.AddComponent<PhotonView>();
+		var sc = v.AddComponent<SphereCollider>();
+		sc.center = new Vector3(0, 1, 0);
+		sc.radius = 3;
+		sc.isTrigger = true;
+		var ct = v.AddComponent<carTrigger>();
+		ct.pv = pv;
+		ct.sc = sc;
+		ct.robotParts = new GameObject[0];
+		MObj("model", v.transform);
+		ct.pasekHP = MObj("pasekHP", MObj("pasek", v.transform, 0, 4, 0).transform).transform;
+		return ct;
+	}
+
+	// the bot: its view, trigger sphere and agent; a model per rodzajPrzeciwnika, each with its hp bar, animator and sound
+	static enemyCtrl MBot(GameObject bot)
+	{
+		bot.AddComponent<PhotonView>();
+		var zasieg = bot.AddComponent<SphereCollider>();
+		zasieg.center = new Vector3(0, 1, 0);
+		zasieg.radius = 10;
+		zasieg.isTrigger = true;
+		bot.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
+		var e = bot.AddComponent<enemyCtrl>();
+		e.mojeZachowanie = enemyCtrl.zachowanie.agresywny;
+		for (int i = 1; i <= 3; i++)
+		{
+			var model = MObj("postac" + i, bot.transform);
+			model.tag = "przeciwnik";
+			MBox(model, 1, 1, 2, 1);
+			model.AddComponent<Animator>();
+			model.AddComponent<AudioSource>().clip = new AudioClip();
+			MObj("pasek", MObj("pasekHP", model.transform, 0, 2.2f, 0).transform);
+		}
+		return e;
+	}
+
+	// an inventory item as szescianyDoTabeli holds it: the icon, then the count label (child 1)
+	static void MItem(string tag, Transform holder)
+	{
+		var item = MObj(tag, holder);
+		item.tag = tag;
+		MObj("ikona", item.transform).AddComponent<Image>();
+		item.AddComponent<loadDataItemu>().txt = MText("ilosc", item.transform, "0");
+	}
+
+	// the player: children 0 death view, 1 model, 2 camera rig, 3 seat, 4 hp bar, 5 nickname, 6 canvas (unparented on my copy)
+	static void MGracz(GameObject g)
+	{
+		var t = g.transform;
+		g.tag = "Player";
+		var cc = g.AddComponent<CharacterController>();
+		cc.height = 2;
+		cc.radius = 0.5f;
+		g.AddComponent<PhotonView>();
+		// before mainCharacterCtrlMulti, so a copy reads the weapon name before the shot state
+		var dane = g.AddComponent<instalujDaneMulti>();
+		var m = g.AddComponent<mainCharacterCtrlMulti>();
+		var sz = g.AddComponent<strzelajZbroniMulti>();
+		var cs = g.AddComponent<carSetup>();
+		var tw = g.AddComponent<tworzenieSwiataMulti>();
+		var zrodlo = g.AddComponent<AudioSource>();
+
+		MOff(MObj("smierc", t));
+		var model = MObj("model", t, 0, -1, 0).transform;
+		m.ren = model.gameObject.AddComponent<SkinnedMeshRenderer>();
+		m.mojAnimator = model.gameObject.AddComponent<Animator>();
+		m.prawaReka = MObj("prawaReka", model, 0.4f, 1.2f, 0.3f).transform;
+		MOff(MObj("flaga_czerwona", m.prawaReka));
+		MOff(MObj("flaga_niebieska", m.prawaReka));
+		m.wszystkieBronie = MObj("bronie", model, -0.4f, 1.2f, 0.3f).transform;
+		foreach (string n in MBronie)
+		{
+			var b = MOff(MObj(n, m.wszystkieBronie));
+			if (System.Array.IndexOf(MStrzelajace, n) >= 0)
+				MObj("efekt", b.transform).AddComponent<ParticleSystem>();
+		}
+		sz.pktWystrzalu = MObj("pktWystrzalu", model, 0, 1.5f, 0.6f).transform;
+		sz.pktUtworzeniaBroni = MObj("pktUtworzeniaBroni", model, 0, 1.5f, 1).transform;
+		sz.pktUtworzeniaRakiety = MObj("pktUtworzeniaRakiety", model, 0.3f, 1.6f, 1).transform;
+
+		// the touchpad rig -> cam -> the camera, which the vehicle cameras move
+		var rig = MObj("kamera", t, 0, 1, 0);
+		var rc = rig.AddComponent<RotateCamera>();
+		rc.obrotPostaci = t;
+		m.pc = rc;
+		rig.AddComponent<RotationConstraint>();
+		m.cam = MObj("cam", rig.transform);
+		m.cam.transform.localEulerAngles = new Vector3(15, 0, 0);
+		var kam = MObj("Camera", m.cam.transform, 0, 0.38f, -1.79f);
+		kam.tag = "MainCamera";
+		kam.AddComponent<Camera>();
+		kam.AddComponent<VehicleCamera>().enabled = false;
+		kam.AddComponent<smoothFollow2>().enabled = false;
+
+		MObj("siedzenie", t);
+		m.pasekEnergiiParent = MObj("pasekHP", t, 0, 1.4f, 0);
+		m.pasekEnergii = MObj("pasekEnergii", m.pasekEnergiiParent.transform);
+		m.nickname = MObj("nickname", t, 0, 1.8f, 0);
+		m.nicknameTxt = m.nickname.AddComponent<TextMesh>();
+
+		var c = MObj("Canvas", t).transform;
+		m.canvas = c;
+		var panele = c.gameObject.AddComponent<wlaczLubWylaczTabeleBroni>();
+		m.hp = MText("hp", c, "100 HP");
+		var ui = MObj("UIGry", c).transform;
+		m.UIGry = ui.gameObject;
+		m.skok = MBtn("skok", ui, m.podskok).gameObject;
+		MBtn("jetpack", ui, m.jetpack);
+		var strzal = MBtn("strzal", ui, sz.strzelaj).gameObject;
+		MBtn("bronBtn", ui, panele.wlaczLubWylacz);
+		MBtn("sklepBtn", ui, panele.wlaczLubWylaczSklep);
+		MBtn("inwentarzBtn", ui, panele.wlaczLubWylaczInwnetarz);
+		MBtn("graczeBtn", ui, panele.wlaczLubWylaczListeGraczy);
+		m.robotObjsToDisable = new[] { m.skok, strzal };
+		m.odliczanyCzas = MText("odliczanyCzas", ui, "");
+		// the match end: child 1 the winner, child 2 the way back
+		m.timeout = MOff(MObj("timeout", ui)).transform;
+		MObj("tlo", m.timeout);
+		MText("koniec", m.timeout, "");
+		MObj("powrot", m.timeout);
+		// who scored: child 1 the team or name, child 2 "PLAYER:"
+		m.plusOne = MOff(MObj("plusOne", c));
+		MObj("tlo", m.plusOne.transform);
+		MText("kto", m.plusOne.transform, "");
+		MText("gracz", m.plusOne.transform, "");
+		m.joystick = MObj("joystick", c);
+		m.touchpad = MObj("touchpad", c);
+		m.celownik = MObj("celownik", c).AddComponent<RectTransform>();
+
+		// vehicles: the IN/OUT button, the car buttons, the airplane panel (3 buttons, 3 one gun, 4 the f16's two)
+		m.carIn = MOff(MBtn("carIn", c, cs.getInToCar).gameObject);
+		MText("Text", m.carIn.transform, "IN");
+		m.carCtrl = MOff(MObj("carCtrl", c));
+		cs.accel = MPrzyciski(m.carCtrl.transform, "gaz", "wstecz", "prawo", "lewo");
+		m.airplaneCtrls = MOff(MObj("airplaneCtrls", c));
+		var air = m.airplaneCtrls.transform;
+		cs.airplaneCtrl = MPrzyciski(air, "gaz", "prawo", "lewo");
+		MObj("bron", air).AddComponent<strzelanieZrobota_multi>();
+		var f16 = MObj("f16", air).transform;
+		MObj("bronL", f16).AddComponent<strzelanieZrobota_multi>();
+		MObj("bronP", f16).AddComponent<strzelanieZrobota_multi>();
+		m.strzelanieZrobota = MOff(MObj("strzelanieZrobota", c));
+		m.strzelanieZrobota.AddComponent<strzelanieZrobota_multi>();
+		m.strzelanieZczolgu = MOff(MObj("strzelanieZczolgu", c));
+		m.strzelanieZczolgu.AddComponent<strzelanieZrobota_multi>();
+		cs.mchcm = m;
+
+		// the weapon table (open at start), the shop, the inventory, the player list, chat
+		var tabela = MObj("tabelaWyboruBroni", c);
+		var sklep = MOff(MObj("tabelaSklepu", c));
+		dane.cenaAmmoText = MText("cena", sklep.transform, "");
+		dane.buyAmmoBtn = MBtn("kup", sklep.transform, dane.kupAmmo);
+		dane.buyText = MText("buyText", dane.buyAmmoBtn.transform, "BUY");
+		var inw = MOff(MObj("tabelaInwentarza", c));
+		dane.tabelaItemow1 = m.tabelaItemow = MTabela("tabelaItemow", inw.transform, 8);
+		dane.tabelaItemow2 = m.tabelaItemow2 = MTabela("tabelaItemow2", inw.transform, 8);
+		var lista = MOff(MObj("listaGraczy", c));
+		var content = MObj("content", lista.transform);
+		content.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 0);
+		var chat = MOff(MObj("chat", c));
+		var chatCd = MOff(MObj("chatCd", c, -90, 0, 0));
+		panele.tabela = tabela;
+		panele.tabelaSklepu = sklep;
+		panele.tabelaInwentarza = inw;
+		panele.touchPad = m.touchpad;
+		panele.chat = chat;
+		panele.chatCd = chatCd;
+		panele.listaGraczy = lista;
+		panele.siatkaListyGraczy = MObj("siatka", content.transform).transform;
+
+		// the hotbar: Toggle -> holder -> background, then the item; two items saved in it
+		var dolna = MObj("tabelaItemowDolna", c).transform;
+		m.tabelaItemowDolna = dolna;
+		tw.toggles = new Toggle[5];
+		for (int i = 0; i < 5; i++)
+		{
+			tw.toggles[i] = MObj("slot" + i, dolna).AddComponent<Toggle>();
+			MObj("tlo", MObj("holder", tw.toggles[i].transform).transform);
+		}
+		tw.toggles[0].isOn = true;
+		MItem("c_trawa_klocek", tw.toggles[0].transform.GetChild(0));
+		MItem("c_krzeslo_obrot", tw.toggles[1].transform.GetChild(0));
+
+		// the rotation panel for "obrot" items
+		tw.obrotItemu = MOff(MObj("obrotItemu", c));
+		var obrot = tw.obrotItemu.AddComponent<obrotItemuPanel>();
+		obrot.swiatMulti = tw;
+		MBtn("obroc", tw.obrotItemu.transform, obrot.obroc);
+		MBtn("potwierdz", tw.obrotItemu.transform, obrot.potwierdz);
+		tw.aSource = zrodlo;
+		tw.aClips = MClips(2);
+
+		dane.monety = MText("monety", c, "x0");
+		dane.ammoImg = MObj("ammoImg", c).AddComponent<Image>();
+		dane.ammoCount = sz.ammoTxt = MText("ammoCount", dane.ammoImg.transform, "");
+		dane.ammoSprite = new Sprite[15];
+		for (int i = 0; i < 15; i++)
+			dane.ammoSprite[i] = new Sprite();
+		dane.zrodloDzwieku = zrodlo;
+		dane.wszystkieDzwieki = MClips(15);
+		dane.wszystkieBronieGracza = m.wszystkieBronie;
+		dane.tabelaWyboruBroni = tabela;
+		dane.chat = chat;
+
+		sz.animatorGlownejPostaci = m.mojAnimator;
+		sz.gameCtrl = dane;
+		m.gameCtrl = dane;
+		m._speedMovement = 5;
+		m.SCORE = 10;
+		m.TIME = 600;
+	}
+
+	public static void MultiplayerAssets()
+	{
+		MGracz(Host.Asset(GraczMulti));
+		MBot(Host.Asset("enemy 1_bot"));
+		for (int i = 0; i < 3; i++)
+			Host.AddAsset("materialyMulti/" + i, new Material());
+		foreach (string n in new[] { "krew", "iskry", "naboj", "FxMachinecunMuzzleFlash", "MissilePodMissileMulti", "flaga_czerwona", "flaga_niebieska" })
+			Host.Asset(n).AddComponent<PhotonView>();
+		// a player list row: child 0 -> the name, child 1 the flag
+		var wiersz = Host.Asset("daneGracza").transform;
+		MText("nazwa", MObj("dane", wiersz).transform, "");
+		MObj("flaga", wiersz).AddComponent<Image>();
+		// the blocks, collectibles and thrown weapons of Lvl1Assets are the same prefabs, with their network parts
+		foreach (string tag in L1Klocki)
+		{
+			Resources.Load<GameObject>("szesciany/" + tag).AddComponent<PhotonView>();
+			var z = Resources.Load<GameObject>("szescianyDoZebrania/" + tag);
+			z.AddComponent<PhotonView>();
+			z.AddComponent<zbierzItemMulti>().enabled = false;
+		}
+		foreach (string n in L1Rzucane)
+			Resources.Load<GameObject>("bronie/" + n).AddComponent<PhotonView>();
+	}
+}
