@@ -18,12 +18,20 @@ public static partial class Scenes
 		MultiplayerAssets();
 	}
 
-	static GameObject Obj(string name, Transform parent)
+	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
 			go.transform.SetParent(parent);
+		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
+	}
+
+	static Text Txt(string name, Transform parent, string text)
+	{
+		Text t = Add<Text>(name, parent);
+		t.text = text;
+		return t;
 	}
 
 	static T Add<T>(string name, Transform parent) where T : Component

@@ -18,15 +18,6 @@ public static partial class Scenes
 	static readonly string[] L1Klocki = { "c_trawa_klocek", "c_kamien_klocek", "c_krzeslo_obrot", "c_sofa_obrot_x2", "c_drzwi1_obrot", "c_podloga1" };
 	static readonly string[] L1Rzucane = { "noz", "granat", "koktajl", "trucizna", "c4", "nabojBazooki" };
 
-	static GameObject L1Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
-	{
-		var go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent);
-		go.transform.localPosition = new Vector3(x, y, z);
-		return go;
-	}
-
 	static BoxCollider L1Box(GameObject go, Vector3 center, Vector3 size, bool trigger = false)
 	{
 		var b = go.AddComponent<BoxCollider>();
@@ -36,19 +27,10 @@ public static partial class Scenes
 		return b;
 	}
 
-	static Text L1Text(string name, Transform parent, string text)
-	{
-		var t = L1Obj(name, parent).AddComponent<Text>();
-		t.text = text;
-		return t;
-	}
-
 	static Button L1Button(string name, Transform parent, UnityAction onClick)
 	{
-		var go = L1Obj(name, parent);
-		go.AddComponent<Image>();
-		var b = go.AddComponent<Button>();
-		b.onClick.AddListener(onClick);
+		var b = Btn(name, parent, onClick);
+		b.gameObject.AddComponent<Image>();
 		return b;
 	}
 
@@ -69,7 +51,7 @@ public static partial class Scenes
 		var col = go;
 		if (tag.Contains("x2") || tag == "c_drzwi1_obrot")
 		{
-			col = L1Obj(tag + "_czesc", go.transform);
+			col = Obj(tag + "_czesc", go.transform);
 			col.tag = tag;
 		}
 		L1Box(col, Vector3.zero, new Vector3(2.5f, 2.5f, 2.5f));
@@ -81,30 +63,30 @@ public static partial class Scenes
 	// a row of inventory cells: cell -> holder (systemDrop, child 0 of the cell) where an item sits
 	static Transform L1Tabela(string name, Transform parent, int cells)
 	{
-		var t = L1Obj(name, parent).transform;
+		var t = Obj(name, parent).transform;
 		for (int i = 0; i < cells; i++)
-			L1Obj("slot", L1Obj("komorka" + i, t).transform).AddComponent<systemDrop>();
+			Obj("slot", Obj("komorka" + i, t).transform).AddComponent<systemDrop>();
 		return t;
 	}
 
 	// a hotbar page: Toggle -> holder (systemDrop) -> "Checkmark", then the item dropped there
 	static Transform L1Strona(string name, Transform parent, System.Collections.Generic.List<Toggle> toggles)
 	{
-		var s = L1Obj(name, parent).transform;
+		var s = Obj(name, parent).transform;
 		for (int i = 0; i < 5; i++)
 		{
-			var tg = L1Obj(name + "_toggle" + i, s);
+			var tg = Obj(name + "_toggle" + i, s);
 			toggles.Add(tg.AddComponent<Toggle>());
-			var holder = L1Obj("tlo", tg.transform);
+			var holder = Obj("tlo", tg.transform);
 			holder.AddComponent<systemDrop>();
-			L1Obj("Checkmark", holder.transform).AddComponent<Image>();
+			Obj("Checkmark", holder.transform).AddComponent<Image>();
 		}
 		return s;
 	}
 
 	static spawnPoint L1Spawn(string name, Transform parent, float x, float z, float yaw, spawnPoint.rodzajJednostki kind)
 	{
-		var go = L1Obj(name, parent, x, 0, z);
+		var go = Obj(name, parent, x, 0, z);
 		go.transform.localEulerAngles = new Vector3(0, yaw, 0);
 		var sp = go.AddComponent<spawnPoint>();
 		sp.wyborJednostki = kind;
@@ -129,16 +111,16 @@ public static partial class Scenes
 	public static void Lvl1()
 	{
 		// the world: ground (no "c_" in its name) and the placed blocks under "swiat", which zapiszDane saves
-		L1Box(L1Obj("teren", null), new Vector3(0, -1, 0), new Vector3(400, 2, 400));
-		var swiat = L1Obj("swiat", null);
+		L1Box(Obj("teren", null), new Vector3(0, -1, 0), new Vector3(400, 2, 400));
+		var swiat = Obj("swiat", null);
 		swiat.AddComponent<zapiszDane>();
-		L1Blok(L1Obj("c_trawa_klocek", swiat.transform, -30, 1.25f, 20), "c_trawa_klocek");
-		L1Blok(L1Obj("c_trawa_klocek", swiat.transform, -30, 1.25f, 22.5f), "c_trawa_klocek");
-		L1Blok(L1Obj("c_kamien_klocek", swiat.transform, -30, 3.75f, 20), "c_kamien_klocek");
-		L1Blok(L1Obj("c_sofa_obrot_x2", swiat.transform, -40, 1.25f, 20), "c_sofa_obrot_x2");
+		L1Blok(Obj("c_trawa_klocek", swiat.transform, -30, 1.25f, 20), "c_trawa_klocek");
+		L1Blok(Obj("c_trawa_klocek", swiat.transform, -30, 1.25f, 22.5f), "c_trawa_klocek");
+		L1Blok(Obj("c_kamien_klocek", swiat.transform, -30, 3.75f, 20), "c_kamien_klocek");
+		L1Blok(Obj("c_sofa_obrot_x2", swiat.transform, -40, 1.25f, 20), "c_sofa_obrot_x2");
 
 		// the player
-		var gracz = L1Obj("postacGlowna", null);
+		var gracz = Obj("postacGlowna", null);
 		gracz.tag = "Player";
 		var cc = gracz.AddComponent<CharacterController>();
 		cc.center = new Vector3(0, 1, 0);
@@ -146,43 +128,43 @@ public static partial class Scenes
 		cc.radius = 0.5f;
 		var mc = gracz.AddComponent<mainCharacterCtrl>();
 		var sz = gracz.AddComponent<strzelajZbroni>();
-		var model = L1Obj("model", gracz.transform);
+		var model = Obj("model", gracz.transform);
 		var anim = model.AddComponent<Animator>();
-		var bronie = L1Obj("bronie", model.transform, 0.4f, 1.2f, 0.3f).transform;
+		var bronie = Obj("bronie", model.transform, 0.4f, 1.2f, 0.3f).transform;
 		foreach (string n in L1Bronie)
 		{
-			var b = L1Obj(n, bronie);
+			var b = Obj(n, bronie);
 			if (System.Array.IndexOf(L1Bronie, n) < 5 || n == "miotacz")
-				L1Obj("efekt", b.transform).AddComponent<ParticleSystem>();
+				Obj("efekt", b.transform).AddComponent<ParticleSystem>();
 			b.SetActive(false);
 		}
-		var pktWystrzalu = L1Obj("pktWystrzalu", gracz.transform, 0, 1.5f, 0.6f).transform;
-		var pktBroni = L1Obj("pktUtworzeniaBroni", gracz.transform, 0, 1.5f, 1).transform;
-		var pktRakiety = L1Obj("pktUtworzeniaRakiety", gracz.transform, 0.3f, 1.6f, 1).transform;
-		var kamera = L1Obj("Main Camera", gracz.transform, 0, 4, -6);
+		var pktWystrzalu = Obj("pktWystrzalu", gracz.transform, 0, 1.5f, 0.6f).transform;
+		var pktBroni = Obj("pktUtworzeniaBroni", gracz.transform, 0, 1.5f, 1).transform;
+		var pktRakiety = Obj("pktUtworzeniaRakiety", gracz.transform, 0.3f, 1.6f, 1).transform;
+		var kamera = Obj("Main Camera", gracz.transform, 0, 4, -6);
 		kamera.tag = "MainCamera";
 		kamera.transform.localEulerAngles = new Vector3(20, 0, 0);
 		kamera.AddComponent<Camera>();
-		var kameraSmierci = L1Obj("kameraSmierci", null, 0, 10, -10);
+		var kameraSmierci = Obj("kameraSmierci", null, 0, 10, -10);
 		kameraSmierci.AddComponent<Camera>();
 		kameraSmierci.SetActive(false);
 
 		// the level's controller: sounds, the level setup, level points
-		var gc = L1Obj("gameCtrl", null);
+		var gc = Obj("gameCtrl", null);
 		var zrodlo = gc.AddComponent<AudioSource>();
 		var inst = gc.AddComponent<instalujDane>();
 		gc.AddComponent<poziomy>();
 
 		// the enemy groups chosen by "cLvl": each group's position is the player's start
-		var grupy = L1Obj("poziomyPrzeciwnikow", null).transform;
-		var misja1 = L1Obj("misja_1", grupy);
-		L1Wrog(L1Obj("przeciwnik", misja1.transform, 0, 0, 10));
-		var moneta = L1Obj("moneta", misja1.transform, 0, 1, 4);
+		var grupy = Obj("poziomyPrzeciwnikow", null).transform;
+		var misja1 = Obj("misja_1", grupy);
+		L1Wrog(Obj("przeciwnik", misja1.transform, 0, 0, 10));
+		var moneta = Obj("moneta", misja1.transform, 0, 1, 4);
 		L1Box(moneta, Vector3.zero, Vector3.one, true);
 		moneta.AddComponent<zbieranieCtrl>();
 		L1Spawn("spawnPoint", misja1.transform, 0, -5, 180, spawnPoint.rodzajJednostki.MCSkins1);
 		misja1.SetActive(false);
-		var misja2 = L1Obj("misja_2", grupy, 60, 0, 0);
+		var misja2 = Obj("misja_2", grupy, 60, 0, 0);
 		var lbs = misja2.AddComponent<lvlBasedScript>();
 		lbs.lvlBased = true;
 		lbs.enemiesOnLevels = new[] { lvlBasedScript.enemies.MC_Skins, lvlBasedScript.enemies.Czolgi, lvlBasedScript.enemies.Helikoptery,
@@ -192,16 +174,16 @@ public static partial class Scenes
 		misja2.SetActive(false);
 
 		// the game UI
-		var ui = L1Obj("UIGry", null).transform;
+		var ui = Obj("UIGry", null).transform;
 		var panele = ui.gameObject.AddComponent<wlaczLubWylaczTabeleBroni>();
-		var hp = L1Text("hp", ui, "500 HP");
-		var monety = L1Text("monety", ui, "x0");
-		var ammoImg = L1Obj("ammoImg", ui).AddComponent<Image>();
-		var ammoCount = L1Text("ammoCount", ui, "");
-		var efektKrwi = L1Obj("efektKrwi", ui).AddComponent<Animator>();
+		var hp = Txt("hp", ui, "500 HP");
+		var monety = Txt("monety", ui, "x0");
+		var ammoImg = Obj("ammoImg", ui).AddComponent<Image>();
+		var ammoCount = Txt("ammoCount", ui, "");
+		var efektKrwi = Obj("efektKrwi", ui).AddComponent<Animator>();
 		var skok = L1Button("skok", ui, mc.podskok).gameObject;
 		L1Button("jetpack", ui, mc.jetpack);
-		var strzal = L1Obj("strzal", ui);
+		var strzal = Obj("strzal", ui);
 		strzal.AddComponent<Image>();
 		L1Trigger(strzal, EventTriggerType.PointerDown, sz.strzelaj);
 		L1Trigger(strzal, EventTriggerType.PointerUp, sz.przestanStrzelac);
@@ -209,13 +191,13 @@ public static partial class Scenes
 		L1Button("sklepBtn", ui, panele.wlaczLubWylaczSklep);
 		L1Button("inwentarzBtn", ui, panele.wlaczLubWylaczInwnetarz);
 		L1Button("zapiszBtn", ui, swiat.GetComponent<zapiszDane>().zapiszDanePolozenie);
-		var chat = L1Obj("chat", ui);
-		var chatCd = L1Obj("chatCd", ui, -90, 0, 0);
-		var listaGraczy = L1Obj("listaGraczy", ui);
+		var chat = Obj("chat", ui);
+		var chatCd = Obj("chatCd", ui, -90, 0, 0);
+		var listaGraczy = Obj("listaGraczy", ui);
 		listaGraczy.SetActive(false);
 
 		// the weapon table: each button chooses its weapon and closes the table
-		var tabelaBroni = L1Obj("tabelaWyboruBroni", ui);
+		var tabelaBroni = Obj("tabelaWyboruBroni", ui);
 		for (int i = -1; i < L1Bronie.Length; i++)
 		{
 			string bron = i < 0 ? "dlon" : L1Bronie[i];
@@ -224,47 +206,47 @@ public static partial class Scenes
 		tabelaBroni.SetActive(false);
 
 		// the ammo shop: each button picks the ammo and its price, the buy button buys it
-		var sklep = L1Obj("tabelaSklepu", ui);
+		var sklep = Obj("tabelaSklepu", ui);
 		for (int i = 0; i < L1Ammo.Length; i++)
 		{
 			string bron = L1Ammo[i];
 			int cena = L1Ceny[i];
 			L1Button("sklep_" + bron, sklep.transform, () => { inst.amunicjeDoJakiejBroniChceKupic(bron); inst.sprawdzCzyGraczMaWystarczajacoDuzoMonet(cena); });
 		}
-		var cenaAmmo = L1Text("cenaAmmo", sklep.transform, "");
+		var cenaAmmo = Txt("cenaAmmo", sklep.transform, "");
 		var kup = L1Button("kupAmmo", sklep.transform, inst.kupAmmo);
-		var kupTxt = L1Text("kupTxt", kup.transform, "BUY");
+		var kupTxt = Txt("kupTxt", kup.transform, "BUY");
 		sklep.SetActive(false);
 
 		// the inventory: every item ("wszystkieItemy"), blocks in the second table
-		var inwentarz = L1Obj("tabelaInwentarza", ui);
+		var inwentarz = Obj("tabelaInwentarza", ui);
 		var tabela1 = L1Tabela("wszystkieItemy", inwentarz.transform, 8);
 		var tabela2 = L1Tabela("wszystkieItemy", inwentarz.transform, 8);
 		inwentarz.SetActive(false);
 
 		// the hotbar: "strona_1" for items, "strona_2" for blocks
 		var toggles = new System.Collections.Generic.List<Toggle>();
-		var pasek = L1Obj("pasekDolny", ui).transform;
+		var pasek = Obj("pasekDolny", ui).transform;
 		var strona1 = L1Strona("strona_1", pasek, toggles);
 		L1Strona("strona_2", pasek, toggles);
 		toggles[0].isOn = true;
 
 		// the touch area: a short press places the hotbar item, a long press removes a block
-		var touchPad = L1Obj("touchPad", ui);
+		var touchPad = Obj("touchPad", ui);
 		touchPad.AddComponent<Image>();
 		var budowanie = touchPad.AddComponent<tworzenieSwiata>();
 
 		// the rotation panel for "obrot" items
-		var obrot = L1Obj("obrotItemu", ui);
+		var obrot = Obj("obrotItemu", ui);
 		var panelObrotu = obrot.AddComponent<obrotItemuPanel>();
 		L1Button("obroc", obrot.transform, panelObrotu.obroc);
 		L1Button("potwierdz", obrot.transform, panelObrotu.potwierdz);
 		obrot.SetActive(false);
 
-		var ekranKonca = L1Obj("ekranKonca", null).AddComponent<Animator>();
+		var ekranKonca = Obj("ekranKonca", null).AddComponent<Animator>();
 
 		// the object generator, switched off in the editor
-		var gen = L1Obj("generator", null).AddComponent<generator>();
+		var gen = Obj("generator", null).AddComponent<generator>();
 		gen.selectRange = new generator.rangeValues { max = 1 };
 		gen.sizeOfGrid = new generator.gridSize();
 		gen.objects.Add(Resources.Load<GameObject>("generator/drzewo"));
@@ -345,8 +327,8 @@ public static partial class Scenes
 			// the inventory item: the icon, then the count label (child 1)
 			var item = Host.Asset("szescianyDoTabeli/" + tag);
 			item.tag = tag;
-			L1Obj("ikona", item.transform).AddComponent<Image>();
-			var ilosc = L1Text("ilosc", item.transform, "0");
+			Obj("ikona", item.transform).AddComponent<Image>();
+			var ilosc = Txt("ilosc", item.transform, "0");
 			item.AddComponent<CanvasGroup>();
 			item.AddComponent<systemDragAndDrop>();
 			item.AddComponent<loadDataItemu>().txt = ilosc;
@@ -360,7 +342,7 @@ public static partial class Scenes
 				r.AddComponent<obiektRzucany>();
 		}
 		// the generator's object: its first child is the part shown once the spot is free
-		L1Obj("model", Host.Asset("generator/drzewo").transform).AddComponent<MeshRenderer>();
+		Obj("model", Host.Asset("generator/drzewo").transform).AddComponent<MeshRenderer>();
 		for (int i = 0; i < 19; i++)
 			L1Wrog(Host.Asset("przeciwnicy/jednostka" + i));
 		for (int i = 0; i < 6; i++)

@@ -16,33 +16,10 @@ public static partial class Scenes
 	static readonly string[] MBronie = { "pistolet", "shotgun", "m16", "minigun", "tesla", "topor", "trucizna", "miotacz", "noz", "pila", "koktajl", "katana", "c4", "granat", "bazooka" };
 	static readonly string[] MStrzelajace = { "pistolet", "shotgun", "m16", "minigun", "tesla", "miotacz" };
 
-	static GameObject MObj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
-	{
-		var go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent);
-		go.transform.localPosition = new Vector3(x, y, z);
-		return go;
-	}
-
 	static GameObject MOff(GameObject go)
 	{
 		go.SetActive(false);
 		return go;
-	}
-
-	static Text MText(string name, Transform parent, string text)
-	{
-		var t = MObj(name, parent).AddComponent<Text>();
-		t.text = text;
-		return t;
-	}
-
-	static Button MBtn(string name, Transform parent, UnityAction onClick)
-	{
-		var b = MObj(name, parent).AddComponent<Button>();
-		b.onClick.AddListener(onClick);
-		return b;
 	}
 
 	static BoxCollider MBox(GameObject go, float cy, float x, float y, float z)
@@ -68,7 +45,7 @@ public static partial class Scenes
 		var t = new Transform[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			t[i] = MObj(names[i], parent).transform;
+			t[i] = Obj(names[i], parent).transform;
 			t[i].gameObject.AddComponent<Image>();
 			t[i].gameObject.AddComponent<EventTrigger>();
 		}
@@ -78,52 +55,52 @@ public static partial class Scenes
 	// an inventory table: cell -> holder, where an item sits
 	static Transform MTabela(string name, Transform parent, int cells)
 	{
-		var t = MObj(name, parent).transform;
+		var t = Obj(name, parent).transform;
 		for (int i = 0; i < cells; i++)
-			MObj("slot", MObj("komorka" + i, t).transform);
+			Obj("slot", Obj("komorka" + i, t).transform);
 		return t;
 	}
 
 	public static void Multiplayer()
 	{
-		MBox(MObj("Ziemia", null, 0, -0.5f, 0), 0, 1000, 1, 1000);
-		MObj("transferOwnership", null).AddComponent<transferOwnershipPhoton>();
+		MBox(Obj("Ziemia", null, 0, -0.5f, 0), 0, 1000, 1, 1000);
+		Obj("transferOwnership", null).AddComponent<transferOwnershipPhoton>();
 		// mainCharacterCtrlMulti turns it on
-		var timer = MObj("InRoomRoundTimer", null).AddComponent<InRoomRoundTimer>();
+		var timer = Obj("InRoomRoundTimer", null).AddComponent<InRoomRoundTimer>();
 		timer.SecondsPerTurn = 600;
 		timer.enabled = false;
 
 		// the character choice with the lobby's camera, far above the map; hidden once in the room
-		var wybor = MObj("WyborPostaci", null);
-		var kamera = MObj("Main Camera", wybor.transform, 0, 501, 0);
+		var wybor = Obj("WyborPostaci", null);
+		var kamera = Obj("Main Camera", wybor.transform, 0, 501, 0);
 		kamera.tag = "MainCamera";
 		kamera.AddComponent<Camera>();
 		var wp = wybor.AddComponent<wyborPostaciMulti>();
 		wp.aSource = wybor.AddComponent<AudioSource>();
 		wp.aSource.clip = new AudioClip();
-		wp.wyborPostaci = MObj("znacznik", wybor.transform, -3, 499, 10).transform;
+		wp.wyborPostaci = Obj("znacznik", wybor.transform, -3, 499, 10).transform;
 		for (int i = 0; i < 3; i++)
 		{
-			var p = MObj(i.ToString(), wybor.transform, i * 3 - 3, 500, 10);
+			var p = Obj(i.ToString(), wybor.transform, i * 3 - 3, 500, 10);
 			p.tag = "Player";
 			MBox(p, 0, 1, 2, 1);
 			p.AddComponent<Animator>();
 		}
 
-		var lobby = MObj("Lobby", null).AddComponent<lobbyMulti>();
+		var lobby = Obj("Lobby", null).AddComponent<lobbyMulti>();
 		lobby.prefabGracza = GraczMulti;
-		lobby.spawn = MObj("SpawnPoint", null, 0, 1, 0).transform;
+		lobby.spawn = Obj("SpawnPoint", null, 0, 1, 0).transform;
 		lobby.ukryjWPokoju = wybor;
 		// the map's bot and vehicles wake once in the room, when my player is the first "Player" they find
-		var mapa = MOff(MObj("Mapa", null)).transform;
+		var mapa = MOff(Obj("Mapa", null)).transform;
 		lobby.pokazWPokoju = mapa.gameObject;
 
-		MBot(MObj("enemy 1_bot", mapa, 0, 0, -30));
+		MBot(Obj("enemy 1_bot", mapa, 0, 0, -30));
 
 		// the vehicles: carTrigger with its trigger sphere, view and hp bar (child 1); child 0 is the camera's target
 		var car = MPojazd("car", "car", mapa, 10, 0);
-		MObj("kola", car.transform.GetChild(0));
-		MObj("karoseria", car.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "car_Col";
+		Obj("kola", car.transform.GetChild(0));
+		Obj("karoseria", car.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "car_Col";
 		car.gameObject.AddComponent<VehicleControl>();
 		car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 
@@ -135,23 +112,23 @@ public static partial class Scenes
 		cc.radius = 1.5f;
 		cc.enabled = false;
 		robot.chCtrl = cc;
-		var nogi = MObj("nogi", robot.transform.GetChild(0));
-		var tulow = MObj("tulow", robot.transform.GetChild(0));
+		var nogi = Obj("nogi", robot.transform.GetChild(0));
+		var tulow = Obj("tulow", robot.transform.GetChild(0));
 		MBox(nogi, 1, 2, 2, 2);
 		MBox(tulow, 3, 3, 2, 2);
 		nogi.tag = tulow.tag = "maszyna";
 		robot.robotParts = new[] { nogi, tulow };
-		robot.robot = MObj("bronie", robot.transform, 0, 3, 0).transform;
+		robot.robot = Obj("bronie", robot.transform, 0, 3, 0).transform;
 		for (int i = 0; i < 3; i++)
-			MObj("wylot", MObj("bron" + i, robot.robot, i - 1, 0, 1).transform);
+			Obj("wylot", Obj("bron" + i, robot.robot, i - 1, 0, 1).transform);
 
 		var tank = MPojazd("tank", "tank", mapa, 0, 20);
-		MObj("gasienice", tank.transform.GetChild(0));
-		MObj("kadlub", tank.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "tank_Col";
+		Obj("gasienice", tank.transform.GetChild(0));
+		Obj("kadlub", tank.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "tank_Col";
 		tank.gameObject.AddComponent<VehicleControl>();
 		tank.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		tank.robot = MObj("wieza", tank.transform, 0, 1.5f, 0).transform;
-		MObj("wylot", MObj("lufa", tank.robot, 0, 0, 1).transform, 0, 0, 2);
+		tank.robot = Obj("wieza", tank.transform, 0, 1.5f, 0).transform;
+		Obj("wylot", Obj("lufa", tank.robot, 0, 0, 1).transform, 0, 0, 2);
 
 		// standing on its gear, 1 above the ground (airplaneCtrl.wysokoscPodwozia)
 		var samolot = MPojazd("airplane", "airplane", mapa, 20, 20);
@@ -160,17 +137,17 @@ public static partial class Scenes
 		var ac = samolot.gameObject.AddComponent<airplaneCtrl>();
 		ac.smiglo = true;
 		ac.enabled = false;
-		MObj("smiglo", samolot.transform, 0, 1, 2).AddComponent<Animator>().enabled = false;
-		samolot.robot = MObj("uzbrojenie", samolot.transform).transform;
-		MObj("zrzut", MObj("bomba", samolot.robot, 0, -0.5f, 0).transform);
-		var dzialka = MObj("dzialka", samolot.robot, 0, 0, 1).transform;
-		MObj("lufaL", dzialka, -1, 0, 0);
-		MObj("lufaP", dzialka, 1, 0, 0);
+		Obj("smiglo", samolot.transform, 0, 1, 2).AddComponent<Animator>().enabled = false;
+		samolot.robot = Obj("uzbrojenie", samolot.transform).transform;
+		Obj("zrzut", Obj("bomba", samolot.robot, 0, -0.5f, 0).transform);
+		var dzialka = Obj("dzialka", samolot.robot, 0, 0, 1).transform;
+		Obj("lufaL", dzialka, -1, 0, 0);
+		Obj("lufaP", dzialka, 1, 0, 0);
 	}
 
 	static carTrigger MPojazd(string name, string tag, Transform mapa, float x, float z)
 	{
-		var v = MObj(name, mapa, x, 0, z);
+		var v = Obj(name, mapa, x, 0, z);
 		v.tag = tag;
 		var pv = v.AddComponent<PhotonView>();
 		var sc = v.AddComponent<SphereCollider>();
@@ -181,8 +158,8 @@ public static partial class Scenes
 		ct.pv = pv;
 		ct.sc = sc;
 		ct.robotParts = new GameObject[0];
-		MObj("model", v.transform);
-		ct.pasekHP = MObj("pasekHP", MObj("pasek", v.transform, 0, 4, 0).transform).transform;
+		Obj("model", v.transform);
+		ct.pasekHP = Obj("pasekHP", Obj("pasek", v.transform, 0, 4, 0).transform).transform;
 		return ct;
 	}
 
@@ -199,12 +176,12 @@ public static partial class Scenes
 		e.mojeZachowanie = enemyCtrl.zachowanie.agresywny;
 		for (int i = 1; i <= 3; i++)
 		{
-			var model = MObj("postac" + i, bot.transform);
+			var model = Obj("postac" + i, bot.transform);
 			model.tag = "przeciwnik";
 			MBox(model, 1, 1, 2, 1);
 			model.AddComponent<Animator>();
 			model.AddComponent<AudioSource>().clip = new AudioClip();
-			MObj("pasek", MObj("pasekHP", model.transform, 0, 2.2f, 0).transform);
+			Obj("pasek", Obj("pasekHP", model.transform, 0, 2.2f, 0).transform);
 		}
 		return e;
 	}
@@ -212,10 +189,10 @@ public static partial class Scenes
 	// an inventory item as szescianyDoTabeli holds it: the icon, then the count label (child 1)
 	static void MItem(string tag, Transform holder)
 	{
-		var item = MObj(tag, holder);
+		var item = Obj(tag, holder);
 		item.tag = tag;
-		MObj("ikona", item.transform).AddComponent<Image>();
-		item.AddComponent<loadDataItemu>().txt = MText("ilosc", item.transform, "0");
+		Obj("ikona", item.transform).AddComponent<Image>();
+		item.AddComponent<loadDataItemu>().txt = Txt("ilosc", item.transform, "0");
 	}
 
 	// the player: children 0 death view, 1 model, 2 camera rig, 3 seat, 4 hp bar, 5 nickname, 6 canvas (unparented on my copy)
@@ -235,105 +212,105 @@ public static partial class Scenes
 		var tw = g.AddComponent<tworzenieSwiataMulti>();
 		var zrodlo = g.AddComponent<AudioSource>();
 
-		MOff(MObj("smierc", t));
-		var model = MObj("model", t, 0, -1, 0).transform;
+		MOff(Obj("smierc", t));
+		var model = Obj("model", t, 0, -1, 0).transform;
 		m.ren = model.gameObject.AddComponent<SkinnedMeshRenderer>();
 		m.mojAnimator = model.gameObject.AddComponent<Animator>();
-		m.prawaReka = MObj("prawaReka", model, 0.4f, 1.2f, 0.3f).transform;
-		MOff(MObj("flaga_czerwona", m.prawaReka));
-		MOff(MObj("flaga_niebieska", m.prawaReka));
-		m.wszystkieBronie = MObj("bronie", model, -0.4f, 1.2f, 0.3f).transform;
+		m.prawaReka = Obj("prawaReka", model, 0.4f, 1.2f, 0.3f).transform;
+		MOff(Obj("flaga_czerwona", m.prawaReka));
+		MOff(Obj("flaga_niebieska", m.prawaReka));
+		m.wszystkieBronie = Obj("bronie", model, -0.4f, 1.2f, 0.3f).transform;
 		foreach (string n in MBronie)
 		{
-			var b = MOff(MObj(n, m.wszystkieBronie));
+			var b = MOff(Obj(n, m.wszystkieBronie));
 			if (System.Array.IndexOf(MStrzelajace, n) >= 0)
-				MObj("efekt", b.transform).AddComponent<ParticleSystem>();
+				Obj("efekt", b.transform).AddComponent<ParticleSystem>();
 		}
-		sz.pktWystrzalu = MObj("pktWystrzalu", model, 0, 1.5f, 0.6f).transform;
-		sz.pktUtworzeniaBroni = MObj("pktUtworzeniaBroni", model, 0, 1.5f, 1).transform;
-		sz.pktUtworzeniaRakiety = MObj("pktUtworzeniaRakiety", model, 0.3f, 1.6f, 1).transform;
+		sz.pktWystrzalu = Obj("pktWystrzalu", model, 0, 1.5f, 0.6f).transform;
+		sz.pktUtworzeniaBroni = Obj("pktUtworzeniaBroni", model, 0, 1.5f, 1).transform;
+		sz.pktUtworzeniaRakiety = Obj("pktUtworzeniaRakiety", model, 0.3f, 1.6f, 1).transform;
 
 		// the touchpad rig -> cam -> the camera, which the vehicle cameras move
-		var rig = MObj("kamera", t, 0, 1, 0);
+		var rig = Obj("kamera", t, 0, 1, 0);
 		var rc = rig.AddComponent<RotateCamera>();
 		rc.obrotPostaci = t;
 		m.pc = rc;
 		rig.AddComponent<RotationConstraint>();
-		m.cam = MObj("cam", rig.transform);
+		m.cam = Obj("cam", rig.transform);
 		m.cam.transform.localEulerAngles = new Vector3(15, 0, 0);
-		var kam = MObj("Camera", m.cam.transform, 0, 0.38f, -1.79f);
+		var kam = Obj("Camera", m.cam.transform, 0, 0.38f, -1.79f);
 		kam.tag = "MainCamera";
 		kam.AddComponent<Camera>();
 		kam.AddComponent<VehicleCamera>().enabled = false;
 		kam.AddComponent<smoothFollow2>().enabled = false;
 
-		MObj("siedzenie", t);
-		m.pasekEnergiiParent = MObj("pasekHP", t, 0, 1.4f, 0);
-		m.pasekEnergii = MObj("pasekEnergii", m.pasekEnergiiParent.transform);
-		m.nickname = MObj("nickname", t, 0, 1.8f, 0);
+		Obj("siedzenie", t);
+		m.pasekEnergiiParent = Obj("pasekHP", t, 0, 1.4f, 0);
+		m.pasekEnergii = Obj("pasekEnergii", m.pasekEnergiiParent.transform);
+		m.nickname = Obj("nickname", t, 0, 1.8f, 0);
 		m.nicknameTxt = m.nickname.AddComponent<TextMesh>();
 
-		var c = MObj("Canvas", t).transform;
+		var c = Obj("Canvas", t).transform;
 		m.canvas = c;
 		var panele = c.gameObject.AddComponent<wlaczLubWylaczTabeleBroni>();
-		m.hp = MText("hp", c, "100 HP");
-		var ui = MObj("UIGry", c).transform;
+		m.hp = Txt("hp", c, "100 HP");
+		var ui = Obj("UIGry", c).transform;
 		m.UIGry = ui.gameObject;
-		m.skok = MBtn("skok", ui, m.podskok).gameObject;
-		MBtn("jetpack", ui, m.jetpack);
-		var strzal = MBtn("strzal", ui, sz.strzelaj).gameObject;
-		MBtn("bronBtn", ui, panele.wlaczLubWylacz);
-		MBtn("sklepBtn", ui, panele.wlaczLubWylaczSklep);
-		MBtn("inwentarzBtn", ui, panele.wlaczLubWylaczInwnetarz);
-		MBtn("graczeBtn", ui, panele.wlaczLubWylaczListeGraczy);
+		m.skok = Btn("skok", ui, m.podskok).gameObject;
+		Btn("jetpack", ui, m.jetpack);
+		var strzal = Btn("strzal", ui, sz.strzelaj).gameObject;
+		Btn("bronBtn", ui, panele.wlaczLubWylacz);
+		Btn("sklepBtn", ui, panele.wlaczLubWylaczSklep);
+		Btn("inwentarzBtn", ui, panele.wlaczLubWylaczInwnetarz);
+		Btn("graczeBtn", ui, panele.wlaczLubWylaczListeGraczy);
 		m.robotObjsToDisable = new[] { m.skok, strzal };
-		m.odliczanyCzas = MText("odliczanyCzas", ui, "");
+		m.odliczanyCzas = Txt("odliczanyCzas", ui, "");
 		// the match end: child 1 the winner, child 2 the way back
-		m.timeout = MOff(MObj("timeout", ui)).transform;
-		MObj("tlo", m.timeout);
-		MText("koniec", m.timeout, "");
-		MObj("powrot", m.timeout);
+		m.timeout = MOff(Obj("timeout", ui)).transform;
+		Obj("tlo", m.timeout);
+		Txt("koniec", m.timeout, "");
+		Obj("powrot", m.timeout);
 		// who scored: child 1 the team or name, child 2 "PLAYER:"
-		m.plusOne = MOff(MObj("plusOne", c));
-		MObj("tlo", m.plusOne.transform);
-		MText("kto", m.plusOne.transform, "");
-		MText("gracz", m.plusOne.transform, "");
-		m.joystick = MObj("joystick", c);
-		m.touchpad = MObj("touchpad", c);
-		m.celownik = MObj("celownik", c).AddComponent<RectTransform>();
+		m.plusOne = MOff(Obj("plusOne", c));
+		Obj("tlo", m.plusOne.transform);
+		Txt("kto", m.plusOne.transform, "");
+		Txt("gracz", m.plusOne.transform, "");
+		m.joystick = Obj("joystick", c);
+		m.touchpad = Obj("touchpad", c);
+		m.celownik = Obj("celownik", c).AddComponent<RectTransform>();
 
 		// vehicles: the IN/OUT button, the car buttons, the airplane panel (3 buttons, 3 one gun, 4 the f16's two)
-		m.carIn = MOff(MBtn("carIn", c, cs.getInToCar).gameObject);
-		MText("Text", m.carIn.transform, "IN");
-		m.carCtrl = MOff(MObj("carCtrl", c));
+		m.carIn = MOff(Btn("carIn", c, cs.getInToCar).gameObject);
+		Txt("Text", m.carIn.transform, "IN");
+		m.carCtrl = MOff(Obj("carCtrl", c));
 		cs.accel = MPrzyciski(m.carCtrl.transform, "gaz", "wstecz", "prawo", "lewo");
-		m.airplaneCtrls = MOff(MObj("airplaneCtrls", c));
+		m.airplaneCtrls = MOff(Obj("airplaneCtrls", c));
 		var air = m.airplaneCtrls.transform;
 		cs.airplaneCtrl = MPrzyciski(air, "gaz", "prawo", "lewo");
-		MObj("bron", air).AddComponent<strzelanieZrobota_multi>();
-		var f16 = MObj("f16", air).transform;
-		MObj("bronL", f16).AddComponent<strzelanieZrobota_multi>();
-		MObj("bronP", f16).AddComponent<strzelanieZrobota_multi>();
-		m.strzelanieZrobota = MOff(MObj("strzelanieZrobota", c));
+		Obj("bron", air).AddComponent<strzelanieZrobota_multi>();
+		var f16 = Obj("f16", air).transform;
+		Obj("bronL", f16).AddComponent<strzelanieZrobota_multi>();
+		Obj("bronP", f16).AddComponent<strzelanieZrobota_multi>();
+		m.strzelanieZrobota = MOff(Obj("strzelanieZrobota", c));
 		m.strzelanieZrobota.AddComponent<strzelanieZrobota_multi>();
-		m.strzelanieZczolgu = MOff(MObj("strzelanieZczolgu", c));
+		m.strzelanieZczolgu = MOff(Obj("strzelanieZczolgu", c));
 		m.strzelanieZczolgu.AddComponent<strzelanieZrobota_multi>();
 		cs.mchcm = m;
 
 		// the weapon table (open at start), the shop, the inventory, the player list, chat
-		var tabela = MObj("tabelaWyboruBroni", c);
-		var sklep = MOff(MObj("tabelaSklepu", c));
-		dane.cenaAmmoText = MText("cena", sklep.transform, "");
-		dane.buyAmmoBtn = MBtn("kup", sklep.transform, dane.kupAmmo);
-		dane.buyText = MText("buyText", dane.buyAmmoBtn.transform, "BUY");
-		var inw = MOff(MObj("tabelaInwentarza", c));
+		var tabela = Obj("tabelaWyboruBroni", c);
+		var sklep = MOff(Obj("tabelaSklepu", c));
+		dane.cenaAmmoText = Txt("cena", sklep.transform, "");
+		dane.buyAmmoBtn = Btn("kup", sklep.transform, dane.kupAmmo);
+		dane.buyText = Txt("buyText", dane.buyAmmoBtn.transform, "BUY");
+		var inw = MOff(Obj("tabelaInwentarza", c));
 		dane.tabelaItemow1 = m.tabelaItemow = MTabela("tabelaItemow", inw.transform, 8);
 		dane.tabelaItemow2 = m.tabelaItemow2 = MTabela("tabelaItemow2", inw.transform, 8);
-		var lista = MOff(MObj("listaGraczy", c));
-		var content = MObj("content", lista.transform);
+		var lista = MOff(Obj("listaGraczy", c));
+		var content = Obj("content", lista.transform);
 		content.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 0);
-		var chat = MOff(MObj("chat", c));
-		var chatCd = MOff(MObj("chatCd", c, -90, 0, 0));
+		var chat = MOff(Obj("chat", c));
+		var chatCd = MOff(Obj("chatCd", c, -90, 0, 0));
 		panele.tabela = tabela;
 		panele.tabelaSklepu = sklep;
 		panele.tabelaInwentarza = inw;
@@ -341,33 +318,33 @@ public static partial class Scenes
 		panele.chat = chat;
 		panele.chatCd = chatCd;
 		panele.listaGraczy = lista;
-		panele.siatkaListyGraczy = MObj("siatka", content.transform).transform;
+		panele.siatkaListyGraczy = Obj("siatka", content.transform).transform;
 
 		// the hotbar: Toggle -> holder -> background, then the item; two items saved in it
-		var dolna = MObj("tabelaItemowDolna", c).transform;
+		var dolna = Obj("tabelaItemowDolna", c).transform;
 		m.tabelaItemowDolna = dolna;
 		tw.toggles = new Toggle[5];
 		for (int i = 0; i < 5; i++)
 		{
-			tw.toggles[i] = MObj("slot" + i, dolna).AddComponent<Toggle>();
-			MObj("tlo", MObj("holder", tw.toggles[i].transform).transform);
+			tw.toggles[i] = Obj("slot" + i, dolna).AddComponent<Toggle>();
+			Obj("tlo", Obj("holder", tw.toggles[i].transform).transform);
 		}
 		tw.toggles[0].isOn = true;
 		MItem("c_trawa_klocek", tw.toggles[0].transform.GetChild(0));
 		MItem("c_krzeslo_obrot", tw.toggles[1].transform.GetChild(0));
 
 		// the rotation panel for "obrot" items
-		tw.obrotItemu = MOff(MObj("obrotItemu", c));
+		tw.obrotItemu = MOff(Obj("obrotItemu", c));
 		var obrot = tw.obrotItemu.AddComponent<obrotItemuPanel>();
 		obrot.swiatMulti = tw;
-		MBtn("obroc", tw.obrotItemu.transform, obrot.obroc);
-		MBtn("potwierdz", tw.obrotItemu.transform, obrot.potwierdz);
+		Btn("obroc", tw.obrotItemu.transform, obrot.obroc);
+		Btn("potwierdz", tw.obrotItemu.transform, obrot.potwierdz);
 		tw.aSource = zrodlo;
 		tw.aClips = MClips(2);
 
-		dane.monety = MText("monety", c, "x0");
-		dane.ammoImg = MObj("ammoImg", c).AddComponent<Image>();
-		dane.ammoCount = sz.ammoTxt = MText("ammoCount", dane.ammoImg.transform, "");
+		dane.monety = Txt("monety", c, "x0");
+		dane.ammoImg = Obj("ammoImg", c).AddComponent<Image>();
+		dane.ammoCount = sz.ammoTxt = Txt("ammoCount", dane.ammoImg.transform, "");
 		dane.ammoSprite = new Sprite[15];
 		for (int i = 0; i < 15; i++)
 			dane.ammoSprite[i] = new Sprite();
@@ -395,8 +372,8 @@ public static partial class Scenes
 			Host.Asset(n).AddComponent<PhotonView>();
 		// a player list row: child 0 -> the name, child 1 the flag
 		var wiersz = Host.Asset("daneGracza").transform;
-		MText("nazwa", MObj("dane", wiersz).transform, "");
-		MObj("flaga", wiersz).AddComponent<Image>();
+		Txt("nazwa", Obj("dane", wiersz).transform, "");
+		Obj("flaga", wiersz).AddComponent<Image>();
 		// the blocks, collectibles and thrown weapons of Lvl1Assets are the same prefabs, with their network parts
 		foreach (string tag in L1Klocki)
 		{

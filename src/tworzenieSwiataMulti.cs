@@ -261,7 +261,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 
 					if (pv.isMine)
 					{
-						PhotonNetwork.Destroy(hit.collider.transform.parent.gameObject);
+						PhotonNetwork.Destroy(hit.transform.gameObject);
 					}
 				}
 			}

@@ -12,7 +12,12 @@ public class BuildingTests : SceneTest
 	static Transform Swiat { get { return GameObject.Find("swiat").transform; } }
 	static GameObject Pad { get { return GameObject.Find("touchPad"); } }
 	static Button Btn(string name) { return GameObject.Find(name).GetComponent<Button>(); }
-	static loadDataItemu Item(string tag) { return Object.FindObjectsOfType<loadDataItemu>().First(l => l.tag == tag); }
+	// the inventory item of that tag, in its cell (open or closed inventory)
+	static loadDataItemu Item(string tag)
+	{
+		return new[] { dane.tabelaItemow, dane.tabelaItemow2 }.SelectMany(t => Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetChild(0)))
+			.Where(h => h.childCount > 0).Select(h => h.GetChild(0).GetComponent<loadDataItemu>()).First(l => l.tag == tag);
+	}
 	static string[] Tagi(Transform t) { return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).tag).ToArray(); }
 	static zbierzItem[] Zbierane { get { return Object.FindObjectsOfType<zbierzItem>(); } }
 
@@ -215,11 +220,12 @@ public class BuildingTests : SceneTest
 		PlayerPrefs.SetInt("liczbaSzescianow", 2);
 		PlayerPrefs.SetString("szescianNr0", "c_nieznany");
 		PlayerPrefs.SetString("szescianNr1", "c_podloga1");
-		PlayerPrefs.SetFloat("x_szescianNr1", 5);
+		PlayerPrefs.SetFloat("x_szescianNr1", 20);
+		PlayerPrefs.SetFloat("z_szescianNr1", 20);
 		Load("Lvl1");
 		Host.Run(2.6f);
 		Assert.Equal(new[] { "c_podloga1" }, Tagi(Swiat));
-		Blisko(new Vector3(5, 0, 0), Swiat.GetChild(0).position);
+		Blisko(new Vector3(20, 0, 20), Swiat.GetChild(0).position);
 		Assert.Empty(Host.Errors);
 	}
 

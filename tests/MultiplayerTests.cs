@@ -12,19 +12,6 @@ public class MultiplayerTests : SceneTest
 
 	static Hashtable Room { get { return PhotonNetwork.room.customProperties; } }
 
-	// loads the scene, chooses a character and plays through the lobby; returns my player
-	static mainCharacterCtrlMulti Join(string mode, string postac = "0")
-	{
-		Load("Multiplayer");
-		PlayerPrefs.SetString("wyborPostaci", postac);
-		var lobby = Object.FindObjectOfType<lobbyMulti>();
-		lobby.nick = "Ala";
-		lobby.tryb = mode;
-		lobby.graj();
-		Host.Frame();
-		return Object.FindObjectsOfType<mainCharacterCtrlMulti>().Single(m => m.photonView.isMine);
-	}
-
 	// another device's player in the room, with the team its own device gave it
 	static mainCharacterCtrlMulti Other(string name, int kolorFlagi)
 	{

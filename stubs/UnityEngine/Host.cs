@@ -152,6 +152,7 @@ namespace UnityEngine
 			if (m == null) return null;
 			try { return m.Invoke(m.IsStatic ? null : c, m.GetParameters().Length == 0 ? null : args); }
 			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+			catch (ArgumentException e) { Report(e); return null; }
 		}
 
 		internal static void Guard(Action a)
@@ -159,10 +160,13 @@ namespace UnityEngine
 			try { a(); } catch (Exception e) { Report(e); }
 		}
 
+		// printed once per distinct error, as Unity's console collapses repeats
+		static readonly HashSet<string> printed = new HashSet<string>();
 		static void Report(Exception e)
 		{
 			Errors.Add(e);
-			Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+			string text = e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace;
+			if (printed.Add(text)) Console.Error.WriteLine(text);
 		}
 
 		// Awake (first time active), OnEnable/OnDisable on changes; stops coroutines when the object goes inactive
@@ -214,7 +218,7 @@ namespace UnityEngine
 		{
 			if (!owner._go.activeInHierarchy && !owner._go.IsAsset)
 			{
-				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Console.WriteLine("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			var co = new Coroutine { owner = owner, method = method };

@@ -17,7 +17,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine(message);
 		public static void LogError(object message) => Console.Error.WriteLine(message);
 		// only a renderer would show it
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
@@ -81,8 +80,8 @@ namespace UnityEngine
 		public override bool keepWaiting => !predicate();
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
+	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	// AddComponent adds the required component first when it is missing
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -116,20 +116,8 @@ namespace UnityEngine
 			foreach (var ch in transform.children.ToArray())
 				foreach (var g in ch.gameObject.Subtree(inactive)) yield return g;
 		}
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parent)
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				var c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
 		public static GameObject Find(string name) => Host.SceneObjects.FirstOrDefault(g => g._name == name);
 		public static GameObject FindGameObjectWithTag(string tag) => Host.SceneObjects.FirstOrDefault(g => g._tag == tag);
@@ -153,11 +141,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => _go.GetComponent(type);
 		public T GetComponent<T>() => _go.GetComponent<T>();
 		public T[] GetComponents<T>() => _go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
 	}
 
 	public class Behaviour : Component

@@ -141,7 +141,8 @@ namespace UnityEngine
 		static Collider[] Colliders() => Host.SceneComponents.OfType<Collider>().Where(c => c.enabled).ToArray();
 		static Collider2D[] Colliders2D() => Host.SceneComponents.OfType<Collider2D>().Where(c => c.enabled).ToArray();
 
-		// how far a box moving by motion may go down: it stops on top of the first non-trigger collider below
+		// how far a box moving by motion may go down: it stops on top of the first non-trigger collider
+		// below (one whose top is under the box's middle: a box sunk into the ground climbs out on top)
 		internal static float Land(Component self, Bounds box, Vector3 motion, bool flat, out bool grounded)
 		{
 			grounded = false;
@@ -154,7 +155,7 @@ namespace UnityEngine
 			{
 				if (t.IsChildOf(self.transform)) continue;
 				if (!(lo.x < b.max.x && hi.x > b.min.x) || (!flat && !(lo.z < b.max.z && hi.z > b.min.z))) continue;
-				if (b.max.y <= feet + 0.01f && b.max.y >= best) { best = b.max.y; grounded = true; }
+				if (b.max.y <= box.center.y && b.max.y >= best) { best = b.max.y; grounded = true; }
 			}
 			return best - feet;
 		}
