@@ -101,8 +101,7 @@ static class Program
 		lobby.nick = "Gracz";
 		lobby.tryb = "1";
 		Console.WriteLine("> nickname \"Gracz\", mode 1, play");
-		lobby.graj();
-		Host.Frame();
+		Click("Graj");
 		Console.WriteLine("  room \"" + PhotonNetwork.room.name + "\", mode " + PhotonNetwork.room.customProperties["m"] + ", player " + PhotonNetwork.playerName);
 		Console.WriteLine("  " + Txt("hp"));
 		Host.Run(3f);

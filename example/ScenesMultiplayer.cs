@@ -91,6 +91,7 @@ public static partial class Scenes
 		lobby.prefabGracza = GraczMulti;
 		lobby.spawn = Obj("SpawnPoint", null, 0, 1, 0).transform;
 		lobby.ukryjWPokoju = wybor;
+		Btn("Graj", wybor.transform, lobby.graj);
 		// the map's bot and vehicles wake once in the room, when my player is the first "Player" they find
 		var mapa = MOff(Obj("Mapa", null)).transform;
 		lobby.pokazWPokoju = mapa.gameObject;

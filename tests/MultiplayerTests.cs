@@ -173,6 +173,17 @@ public class MultiplayerTests : SceneTest
 	}
 
 	[Fact]
+	public void BelowTheGround_AboveTheLevelsLimit_IsNoFall()
+	{
+		var m = Join("1");
+		m.transform.position = new Vector3(0, -1, 0);
+		Host.Frame();
+		Assert.True(m.transform.position.y < 0);
+		Assert.Empty(Host.Errors);
+		Assert.Equal("100 HP", m.hp.text);
+	}
+
+	[Fact]
 	public void HitByPlayer_Alive_PlaysHit_DeadInTeamMode_PointToTheOtherTeam()
 	{
 		var m = Join("1");

@@ -69,7 +69,7 @@ public class PhotonView : Photon.MonoBehaviour
 		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
 			for (var t = mb.GetType(); t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == methodName && m.GetParameters().Length == parameters.Length && m.GetBaseDefinition().DeclaringType == t)
+					if (m.Name == methodName && m.IsDefined(typeof(PunRPC), true) && m.GetParameters().Length == parameters.Length && m.GetBaseDefinition().DeclaringType == t)
 					{
 						var target = mb;
 						var method = m;
