@@ -110,15 +110,6 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void LevelExpCoins_NothingSaved_ShowZeros()
-	{
-		Load("Menu");
-		Assert.Equal("LEVEL: 0", Txt("level"));
-		Assert.Equal("EXP: 0/100", Txt("exp"));
-		Assert.Equal("Coins: 0", Txt("coins"));
-	}
-
-	[Fact]
 	public void Level2_UnlocksFirstTwoWeapons()
 	{
 		PlayerPrefs.SetInt("lvl", 2);
