@@ -99,11 +99,7 @@ public static partial class Scenes
 		MBot(Obj("enemy 1_bot", mapa, 0, 0, -30));
 
 		// the vehicles: carTrigger with its trigger sphere, view and hp bar (child 1); child 0 is the camera's target
-		var car = MPojazd("car", "car", mapa, 10, 0);
-		Obj("kola", car.transform.GetChild(0));
-		Obj("karoseria", car.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "car_Col";
-		car.gameObject.AddComponent<VehicleControl>();
-		car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		MNaKolach("car", mapa, 10, 0, "kola", "karoseria");
 
 		var robot = MPojazd("robot", "robot", mapa, -10, 0);
 		robot.mojAnimator = robot.gameObject.AddComponent<Animator>();
@@ -123,11 +119,7 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 			Obj("wylot", Obj("bron" + i, robot.robot, i - 1, 0, 1).transform);
 
-		var tank = MPojazd("tank", "tank", mapa, 0, 20);
-		Obj("gasienice", tank.transform.GetChild(0));
-		Obj("kadlub", tank.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = "tank_Col";
-		tank.gameObject.AddComponent<VehicleControl>();
-		tank.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		var tank = MNaKolach("tank", mapa, 0, 20, "gasienice", "kadlub");
 		tank.robot = Obj("wieza", tank.transform, 0, 1.5f, 0).transform;
 		Obj("wylot", Obj("lufa", tank.robot, 0, 0, 1).transform, 0, 0, 2);
 
@@ -162,6 +154,17 @@ public static partial class Scenes
 		Obj("model", v.transform);
 		ct.pasekHP = Obj("pasekHP", Obj("pasek", v.transform, 0, 4, 0).transform).transform;
 		return ct;
+	}
+
+	// a car or a tank: its model's running gear and body (tagged "<name>_Col"), driven by VehicleControl
+	static carTrigger MNaKolach(string name, Transform mapa, float x, float z, string podwozie, string kadlub)
+	{
+		var v = MPojazd(name, name, mapa, x, z);
+		Obj(podwozie, v.transform.GetChild(0));
+		Obj(kadlub, v.transform.GetChild(0), 0, 0.75f, 0).AddComponent<MeshCollider>().tag = name + "_Col";
+		v.gameObject.AddComponent<VehicleControl>();
+		v.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		return v;
 	}
 
 	// the bot: its view, trigger sphere and agent; a model per rodzajPrzeciwnika, each with its hp bar, animator and sound

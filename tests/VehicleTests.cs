@@ -336,13 +336,20 @@ public class VehicleTests : SceneTest
 		Assert.All(parts, p => Assert.True(p == null));
 	}
 
-	[Fact]
-	public void Guns_Robot_OneGunEach005s_UntilStopped_TargetAndReset()
+	// my gun panel, joined to that vehicle's guns as boarding does
+	strzelanieZrobota_multi Guns(string vehicle)
 	{
 		Join();
 		m.strzelanieZrobota.SetActive(true);
 		var s = m.strzelanieZrobota.GetComponent<strzelanieZrobota_multi>();
-		s.robot = GameObject.Find("robot").GetComponent<carTrigger>().robot;
+		s.robot = GameObject.Find(vehicle).GetComponent<carTrigger>().robot;
+		return s;
+	}
+
+	[Fact]
+	public void Guns_Robot_OneGunEach005s_UntilStopped_TargetAndReset()
+	{
+		var s = Guns("robot");
 
 		s.strzelajZbroni();
 		Assert.Equal(1, Count("naboj"));
@@ -371,10 +378,7 @@ public class VehicleTests : SceneTest
 	[Fact]
 	public void Guns_F16Rockets_Bomb2sLockout_TankShotAndAim()
 	{
-		Join();
-		m.strzelanieZrobota.SetActive(true);
-		var s = m.strzelanieZrobota.GetComponent<strzelanieZrobota_multi>();
-		s.robot = GameObject.Find("airplane").GetComponent<carTrigger>().robot;
+		var s = Guns("airplane");
 
 		s.strzelajZf16();
 		Host.Run(0.28f);

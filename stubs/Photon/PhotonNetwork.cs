@@ -31,8 +31,7 @@ public class Room
 
 	public void SetCustomProperties(Hashtable props)
 	{
-		foreach (var e in new List<KeyValuePair<object, object>>(props))
-			customProperties[e.Key] = e.Value;
+		customProperties.Merge(props);
 		Host.SendToAll("OnPhotonCustomRoomPropertiesChanged", props);
 	}
 }
@@ -49,8 +48,7 @@ public class PhotonPlayer
 
 	public void SetCustomProperties(Hashtable props)
 	{
-		foreach (var e in new List<KeyValuePair<object, object>>(props))
-			customProperties[e.Key] = e.Value;
+		customProperties.Merge(props);
 	}
 
 	public static PhotonPlayer Find(int id)
@@ -92,8 +90,7 @@ public static class PhotonNetwork
 	{
 		room = new Room { name = roomName };
 		if (options != null && options.CustomRoomProperties != null)
-			foreach (var e in options.CustomRoomProperties)
-				room.customProperties[e.Key] = e.Value;
+			room.customProperties.Merge(options.CustomRoomProperties);
 		masterClient = player;
 		Host.SendToAll("OnJoinedRoom");
 		return true;
@@ -114,17 +111,17 @@ public static class PhotonNetwork
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
 	{
-		return PhotonHost.Spawn(player, prefabName, position, rotation);
+		return PhotonHost.Instantiate(player, prefabName, position, rotation);
 	}
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
 	{
-		return PhotonHost.Spawn(player, prefabName, position, rotation);
+		return PhotonHost.Instantiate(player, prefabName, position, rotation);
 	}
 
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
 	{
-		return PhotonHost.Spawn(null, prefabName, position, rotation);
+		return PhotonHost.Instantiate(null, prefabName, position, rotation);
 	}
 
 	public static void Destroy(GameObject go) { Object.Destroy(go); }
@@ -164,15 +161,11 @@ public static class PhotonHost
 		Host.SendToAll("OnConnectionFail", cause);
 	}
 
-	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
-	{
-		return Spawn(owner, prefabName, position, rotation);
-	}
-
 	internal static int NextViewId() { return ++PhotonNetwork.lastViewId; }
 
-	// the clone copies the prefab's view fields, so they are set on the prefab for the clone's Awake/OnEnable
-	internal static GameObject Spawn(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+	// a networked object owned by owner (null: a scene object); the clone copies the prefab's view
+	// fields, so they are set on the prefab for the clone's Awake/OnEnable
+	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
 	{
 		var prefab = Resources.Load<GameObject>(prefabName);
 		if (prefab == null)

@@ -15,6 +15,13 @@ namespace ExitGames.Client.Photon
 			get { object v; return TryGetValue(key, out v) ? v : null; }
 			set { base[key] = value; }
 		}
+
+		// SetCustomProperties' merge: the given keys overwrite, the others stay
+		internal void Merge(Hashtable props)
+		{
+			foreach (var e in new List<KeyValuePair<object, object>>(props))
+				this[e.Key] = e.Value;
+		}
 	}
 }
 

@@ -387,9 +387,7 @@ namespace UnityEngine
 			{
 				var n = RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;
-				for (var b = t; b != null && b != typeof(object); b = b.BaseType)
-					foreach (var f in b.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-						f.SetValue(n, MapValue(f.GetValue(v), map));
+				CopyFields(v, n, map);
 				return n;
 			}
 			return v;

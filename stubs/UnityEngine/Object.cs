@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return Host.SceneObjects.ToArray();
-			return Host.SceneObjects.SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+			return Host.SceneComponents.Where(type.IsInstanceOfType).Cast<Object>().ToArray();
 		}
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();

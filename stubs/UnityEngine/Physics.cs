@@ -15,10 +15,7 @@ namespace UnityEngine
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		internal virtual Vector3 LocalSize => Vector3.one;
 		public Bounds bounds => Physics.Box(transform, LocalCenter, LocalSize);
-		public Rigidbody attachedRigidbody
-		{
-			get { for (var t = transform; t != null; t = t.parent) { var r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
-		}
+		public Rigidbody attachedRigidbody => Physics.Above<Rigidbody>(transform);
 	}
 
 	public class BoxCollider : Collider
@@ -94,10 +91,7 @@ namespace UnityEngine
 		public Vector2 offset;
 		internal virtual Vector3 LocalSize => Vector3.one;
 		public Bounds bounds => Physics.Box(transform, offset, LocalSize);
-		public Rigidbody2D attachedRigidbody
-		{
-			get { for (var t = transform; t != null; t = t.parent) { var r = t.gameObject.GetComponent<Rigidbody2D>(); if (r != null) return r; } return null; }
-		}
+		public Rigidbody2D attachedRigidbody => Physics.Above<Rigidbody2D>(transform);
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -131,6 +125,13 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static HashSet<(Component, Component)> overlaps = new HashSet<(Component, Component)>();
+
+		// the first T on the transform or above it
+		internal static T Above<T>(Transform t) where T : Component
+		{
+			for (; t != null; t = t.parent) { var r = t.gameObject.GetComponent<T>(); if (r != null) return r; }
+			return null;
+		}
 
 		internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
 		{
