@@ -43,7 +43,6 @@ static class Program
 	static int Main()
 	{
 		Host.Reset();
-		PhotonHost.Reset();
 		Scenes.Register();
 
 		// 1. the menu

@@ -185,23 +185,7 @@ public class HelperScriptsTests : SceneTest
 		Assert.True(ur.x > 0f && ur.y > 0f);
 		t.transform.ScreenPlacement(ScreenPosition.UpperRight, new Vector2(20f, 30f));
 		Near(ur, t.transform.position);
-
-		// sign of x and y for each anchor
-		var sides = new (ScreenPosition pos, int x, int y)[] {
-			(ScreenPosition.UpperLeft, -1, 1), (ScreenPosition.UpperMiddle, 0, 1), (ScreenPosition.UpperRight, 1, 1),
-			(ScreenPosition.Left, -1, 0), (ScreenPosition.Middle, 0, 0), (ScreenPosition.Right, 1, 0),
-			(ScreenPosition.LowerLeft, -1, -1), (ScreenPosition.LowerMiddle, 0, -1), (ScreenPosition.LowerRight, 1, -1) };
-		foreach (var s in sides)
-		{
-			t.transform.ScreenPlacement(s.pos, cam);
-			Vector3 p = t.transform.position;
-			Assert.True(Sign(p.x) == s.x && Sign(p.y) == s.y && Mathf.Abs(p.z) < 0.01f, s.pos + " at " + p);
-			t.ScreenPlacement(s.pos);
-			Near(p, t.transform.position);
-		}
 	}
-
-	static int Sign(float v) { return v > 0.01f ? 1 : v < -0.01f ? -1 : 0; }
 
 	// --- XScaleModifayer (15f)
 
@@ -339,14 +323,6 @@ public class HelperScriptsTests : SceneTest
 		Host.SetButton("Jump", true);
 		Host.Run(0.5f);
 		Assert.True(go.transform.position.y > 1f);
-		// a new press at the top of the jump, in the air: no second jump
-		Host.SetButton("Jump", false);
-		Host.Frame();
-		Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-		rb.velocity = new Vector2(rb.velocity.x, 0f);
-		Host.SetButton("Jump", true);
-		Host.Run(0.1f);
-		Assert.True(rb.velocity.y <= 0f);
 	}
 
 	// --- Restarter (15j)

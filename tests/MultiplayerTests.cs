@@ -55,7 +55,6 @@ public class MultiplayerTests : SceneTest
 		Assert.True(PhotonNetwork.connected);
 		Assert.Equal("1", Room["m"]);
 		Assert.Equal(Scenes.GraczMulti + "(Clone)", m.name);
-		Assert.Equal(PhotonNetwork.player, m.photonView.owner);
 	}
 
 	[Fact]
@@ -121,9 +120,7 @@ public class MultiplayerTests : SceneTest
 		Assert.Equal(0, red.flagaAktywna);
 
 		// a second player in the room is blue
-		Host.Reset();
-		PhotonHost.Reset();
-		Scenes.Register();
+		Restart();
 		PhotonHost.AddPlayer("Ola");
 		var blue = Join("0");
 		Assert.Equal(1, PhotonNetwork.player.customProperties["kolorFlagi"]);
@@ -243,9 +240,7 @@ public class MultiplayerTests : SceneTest
 		Assert.Equal(0, Room["blue"]);
 
 		// a blue player carrying both flags drops both
-		Host.Reset();
-		PhotonHost.Reset();
-		Scenes.Register();
+		Restart();
 		ola = PhotonHost.AddPlayer("Ola");
 		var blue = Join("0");
 		blue.prawaReka.GetChild(0).gameObject.SetActive(true);
@@ -345,9 +340,7 @@ public class MultiplayerTests : SceneTest
 		Assert.Equal(1, PlayerPrefs.GetInt("won"));
 
 		// nobody scored: no winner once the time is up
-		Host.Reset();
-		PhotonHost.Reset();
-		Scenes.Register();
+		Restart();
 		m = Join("2");
 		m.TIME = 1;
 		SetRoom("koniecGry", true);

@@ -9,8 +9,12 @@ public abstract class SceneTest
 {
 	protected SceneTest()
 	{
+		Restart();
+	}
+
+	protected static void Restart()
+	{
 		Host.Reset();
-		PhotonHost.Reset();
 		Scenes.Register();
 	}
 

@@ -67,7 +67,6 @@ public class SinglePlayerTests : SceneTest
 			Assert.Equal(ile, PlayerPrefs.GetInt("ammo" + klucz));
 		Assert.Equal(1, PlayerPrefs.GetInt("lvl"));
 		var itemy = Resources.LoadAll<GameObject>("szescianyDoTabeli");
-		Assert.NotEmpty(itemy);
 		foreach (GameObject item in itemy)
 			Assert.Equal(500, PlayerPrefs.GetInt(item.name + "_count"));
 

@@ -1,13 +1,14 @@
 // Stands in for Photon PUN's network side: one process is one client (the local player) in at most one room.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, AllBuffered, OthersBuffered }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -114,18 +115,12 @@ public static class PhotonNetwork
 		return PhotonHost.Instantiate(player, prefabName, position, rotation);
 	}
 
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
-	{
-		return PhotonHost.Instantiate(player, prefabName, position, rotation);
-	}
-
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
 	{
 		return PhotonHost.Instantiate(null, prefabName, position, rotation);
 	}
 
 	public static void Destroy(GameObject go) { Object.Destroy(go); }
-	public static void Destroy(PhotonView view) { Object.Destroy(view.gameObject); }
 }
 
 // The host's side: other players in the room, their objects, and the network between the views.
@@ -173,7 +168,7 @@ public static class PhotonHost
 			Debug.LogError("PhotonNetwork.Instantiate: no prefab in Resources at " + prefabName);
 			return null;
 		}
-		var views = prefab.GetComponentsInChildren<PhotonView>(true);
+		var views = prefab.Subtree(true).SelectMany(g => g.GetComponents<PhotonView>()).ToArray();
 		var saved = new int[views.Length * 2];
 		for (int i = 0; i < views.Length; i++)
 		{
@@ -201,7 +196,7 @@ public static class PhotonHost
 
 	static void Serialize(PhotonView view, PhotonStream stream, PhotonView from)
 	{
-		var info = new PhotonMessageInfo { sender = from.owner, timestamp = PhotonNetwork.time, photonView = from };
+		var info = new PhotonMessageInfo { photonView = from };
 		foreach (var mb in view.GetComponents<MonoBehaviour>())
 		{
 			var m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,

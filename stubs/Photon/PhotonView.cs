@@ -99,7 +99,6 @@ public class PhotonStream
 	internal List<object> data;
 	int next;
 	public readonly bool isWriting;
-	public bool isReading { get { return !isWriting; } }
 
 	public PhotonStream(bool write) : this(write, new List<object>()) { }
 	internal PhotonStream(bool write, List<object> data) { isWriting = write; this.data = data; }
@@ -116,7 +115,5 @@ public class PhotonStream
 
 public class PhotonMessageInfo
 {
-	public PhotonPlayer sender;
-	public double timestamp;
 	public PhotonView photonView;
 }

@@ -30,8 +30,8 @@ public class InRoomRoundTimer : MonoBehaviour
 	}
 }
 
-// On the camera: sends OnPress to the object under the pointer when the mouse button goes down,
-// OnClick to it when the button comes up over the same object; Dragging and DragVector while held.
+// On the camera: sends OnClick to the object under the pointer when the mouse button comes up over
+// the object it went down on; Dragging and DragVector while held.
 public class InputToEvent : MonoBehaviour
 {
 	public bool Dragging;
@@ -46,8 +46,6 @@ public class InputToEvent : MonoBehaviour
 		{
 			pressPosition = pos;
 			pressed = PointedAt(pos);
-			if (pressed)
-				Host.Send(pressed, "OnPress");
 		}
 		if (Input.GetMouseButtonUp(0))
 		{

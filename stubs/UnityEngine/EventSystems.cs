@@ -9,9 +9,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
-		public Vector2 delta;
-		public GameObject pointerPress;
-		public GameObject pointerDrag;
 	}
 
 	public interface IEventSystemHandler { }
@@ -22,7 +19,7 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, BeginDrag, EndDrag }
+	public enum EventTriggerType { PointerDown, PointerUp, PointerClick, Drag, Drop, BeginDrag, EndDrag }
 
 	// Runs its entries of the matching type when its object gets a pointer event.
 	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler

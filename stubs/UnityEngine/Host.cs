@@ -27,7 +27,6 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		internal static string sceneName = "", pendingScene;
-		internal static int sceneIndex = -1;
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; }
 
@@ -44,7 +43,7 @@ namespace UnityEngine
 			allObjects.Clear(); assets.Clear(); scenes.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); Errors.Clear();
 			Physics.overlaps.Clear();
 			now = 0; FrameCount = 0; building = 0;
-			sceneName = ""; sceneIndex = -1; pendingScene = null;
+			sceneName = ""; pendingScene = null;
 			Random.InitState(0);
 			ResetMedia();
 			Resetting?.Invoke();
@@ -59,7 +58,7 @@ namespace UnityEngine
 			pendingScene = null;
 			foreach (var g in allObjects.ToArray())
 				if (!g.destroyed && g.transform.parent == null && !g.IsAsset) DestroyNow(g);
-			sceneName = name; sceneIndex = i;
+			sceneName = name;
 			Build(scenes[i].builder);
 		}
 
@@ -290,7 +289,7 @@ namespace UnityEngine
 		// Instantiate -----------------------------------------------------------
 		static readonly HashSet<Type> engineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(object) };
 
-		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent, bool worldStays)
+		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var srcGo = original as GameObject ?? (original as Component)?._go;
@@ -315,9 +314,8 @@ namespace UnityEngine
 					if (a is Behaviour ab) ((Behaviour)b).enabled = ab.enabled;
 				}
 				var t = root.transform;
-				if (parent != null) t.SetParentRaw(parent);
 				if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-				else if (parent == null || worldStays) { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
+				else { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
 			}
 			finally { building--; }
 			if (building == 0) foreach (var g in made) Refresh(g, false);

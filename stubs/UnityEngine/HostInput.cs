@@ -34,20 +34,19 @@ namespace UnityEngine
 					call(h, data);
 		}
 
-		static PointerEventData Pointer(GameObject press, GameObject drag)
+		static PointerEventData Pointer()
 		{
-			return new PointerEventData { position = Input.mousePosition, pointerPress = press, pointerDrag = drag };
+			return new PointerEventData { position = Input.mousePosition };
 		}
 
-		public static void Press(GameObject go) { Handle<IPointerDownHandler>(go, Pointer(go, null), (h, d) => h.OnPointerDown(d)); }
-		public static void Release(GameObject go) { Handle<IPointerUpHandler>(go, Pointer(go, null), (h, d) => h.OnPointerUp(d)); }
+		public static void Press(GameObject go) { Handle<IPointerDownHandler>(go, Pointer(), (h, d) => h.OnPointerDown(d)); }
+		public static void Release(GameObject go) { Handle<IPointerUpHandler>(go, Pointer(), (h, d) => h.OnPointerUp(d)); }
 
 		// moves the pointer by delta, then begins and continues a drag of go
 		public static void Drag(GameObject go, Vector2 delta)
 		{
 			Input.mouse += (Vector3)delta;
-			PointerEventData data = Pointer(go, go);
-			data.delta = delta;
+			PointerEventData data = Pointer();
 			Handle<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
 			Handle<IDragHandler>(go, data, (h, d) => h.OnDrag(d));
 		}
@@ -55,7 +54,7 @@ namespace UnityEngine
 		// drops dragged on target, then ends the drag on dragged
 		public static void Drop(GameObject target, GameObject dragged)
 		{
-			PointerEventData data = Pointer(dragged, dragged);
+			PointerEventData data = Pointer();
 			Handle<IDropHandler>(target, data, (h, d) => h.OnDrop(d));
 			Handle<IEndDragHandler>(dragged, data, (h, d) => h.OnEndDrag(d));
 		}

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public string currentState { get { return state ?? defaultState; } }
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			// without a time, playing the state that already runs lets it run on

@@ -94,8 +94,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+	public class FormerlySerializedAsAttribute : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -103,12 +102,11 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() => new Scene { name = Host.sceneName, buildIndex = Host.sceneIndex };
+		public static Scene GetActiveScene() => new Scene { name = Host.sceneName };
 		// loads at the end of the frame
 		public static void LoadScene(string sceneName)
 		{

@@ -35,16 +35,10 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.destroyQueue.Add((obj, Host.now + t)); }
 
-		public static Object Instantiate(Object original) => Host.Clone(original, null, null, null, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation, null, true);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Host.Clone(original, position, rotation, parent, true);
-		public static Object Instantiate(Object original, Transform parent) => Host.Clone(original, null, null, parent, false);
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Host.Clone(original, null, null, parent, worldPositionStays);
+		public static Object Instantiate(Object original) => Host.Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -62,7 +56,6 @@ namespace UnityEngine
 		internal bool active = true, assetRoot, asset;
 		string _tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -76,7 +69,6 @@ namespace UnityEngine
 		// under a registered Resources asset (kept up to date by SetParent)
 		internal bool IsAsset => asset;
 
-		public GameObject gameObject => this;
 		public Transform transform => (Transform)components[0];
 		public string tag { get => _tag; set => _tag = value; }
 		public bool activeSelf => active;
@@ -116,12 +108,9 @@ namespace UnityEngine
 			foreach (var ch in transform.children.ToArray())
 				foreach (var g in ch.gameObject.Subtree(inactive)) yield return g;
 		}
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
 		public static GameObject Find(string name) => Host.SceneObjects.FirstOrDefault(g => g._name == name);
 		public static GameObject FindGameObjectWithTag(string tag) => Host.SceneObjects.FirstOrDefault(g => g._tag == tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.SceneObjects.Where(g => g._tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -138,11 +127,8 @@ namespace UnityEngine
 		internal virtual void EngineFrame(float dt) { }
 		internal virtual bool EngineEnabled => true;
 
-		public Component GetComponent(Type type) => _go.GetComponent(type);
 		public T GetComponent<T>() => _go.GetComponent<T>();
 		public T[] GetComponents<T>() => _go.GetComponents<T>();
-		public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -166,7 +152,6 @@ namespace UnityEngine
 		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
 
-		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartRoutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -174,8 +159,6 @@ namespace UnityEngine
 			return r == null ? null : Host.StartRoutine(this, r, methodName);
 		}
 		public void StopCoroutine(string methodName) { foreach (var c in Host.routines) if (c.owner == (object)this && c.method == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.routines) if (c.owner == (object)this && c.stack.Count > 0 && c.stack.Last() == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == (object)this) c.done = true; }
 	}
 }

@@ -104,10 +104,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float mass = 1f;
 		public bool isKinematic;
-
-		public void AddForce(Vector2 force) => velocity += force / mass;
 
 		internal override void EngineFixedStep(float dt)
 		{
@@ -242,12 +239,9 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity) => Raycast(origin, direction, out _, maxDistance);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity) => Raycast(ray.origin, ray.direction, out _, maxDistance);
 
 		// colliders (triggers included) whose box meets the query box (its rotated box's bounds)
-		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => OverlapBox(center, halfExtents, Quaternion.identity);
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
 		{
 			Vector3 ax = orientation * new Vector3(halfExtents.x, 0, 0), ay = orientation * new Vector3(0, halfExtents.y, 0), az = orientation * new Vector3(0, 0, halfExtents.z);
