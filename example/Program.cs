@@ -97,13 +97,15 @@ static class Program
 		Click("MultiplayerBtn");
 		Scene();
 
-		lobbyMulti lobby = Object.FindObjectOfType<lobbyMulti>();
-		lobby.nick = "Gracz";
-		lobby.tryb = "1";
+		GameObject.Find("nick").GetComponent<InputField>().text = "Gracz";
 		Console.WriteLine("> nickname \"Gracz\", mode 1, play");
+		Click("tryb_1");
 		Click("Graj");
 		Console.WriteLine("  room \"" + PhotonNetwork.room.name + "\", mode " + PhotonNetwork.room.customProperties["m"] + ", player " + PhotonNetwork.playerName);
 		Console.WriteLine("  " + Txt("hp"));
+		Console.WriteLine("> weapon table, m16");
+		Click("btn_m16");
+		Console.WriteLine("  ammo: " + Txt("ammoCount"));
 		Host.Run(3f);
 		Console.WriteLine("  after 3 s: " + Txt("odliczanyCzas"));
 		return 0;

@@ -58,9 +58,9 @@ public static partial class Scenes
 		Btn("SinglePlayer", canvas, gra.singlePlayer);
 		Btn("MultiplayerBtn", canvas, gra.rozpocznijMultiplayer);
 
-		// children are the mission toggles, the first one on
+		// children are the mission toggles, one per enemy group of "Lvl1" (misja_1, misja_2), the first one on
 		Transform misje = Add<selectMission>("selectMission", canvas).transform;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < 2; i++)
 			Add<Toggle>("Mission" + (i + 1), misje).isOn = i == 0;
 
 		Transform lec = Add<lvlExpCoins>("lvlExpCoins", canvas).transform;
@@ -68,10 +68,10 @@ public static partial class Scenes
 		Add<Text>("exp", lec);
 		Add<Text>("coins", lec);
 
-		// each weapon: child 0 its icon, child 1 its lock; locked until unlockWeapon frees it
+		// each weapon of the weapon table: child 0 its icon, child 1 its lock; locked until unlockWeapon frees it
 		Transform bronie = Add<unlockWeapon>("unlockWeapon", canvas).transform;
-		for (int i = 0; i < 3; i++) {
-			Toggle t = Add<Toggle>("Weapon" + (i + 1), bronie);
+		foreach (string bron in L1Bronie) {
+			Toggle t = Add<Toggle>(bron, bronie);
 			t.interactable = false;
 			Add<Image>("icon", t.transform);
 			Add<Image>("lock", t.transform);

@@ -34,6 +34,27 @@ public static partial class Scenes
 		return b;
 	}
 
+	// the weapon table: each "btn_<weapon>" button (the hand first) chooses its weapon
+	static void L1TabelaBroni(Transform tabela, string[] bronie, UnityAction<string> wybierz)
+	{
+		for (int i = -1; i < bronie.Length; i++)
+		{
+			string bron = i < 0 ? "dlon" : bronie[i];
+			L1Button("btn_" + bron, tabela, () => wybierz(bron));
+		}
+	}
+
+	// the ammo shop: each "sklep_<weapon>" button picks the ammo with its price
+	static void L1Sklep(Transform sklep, System.Action<string, int> wybierz)
+	{
+		for (int i = 0; i < L1Ammo.Length; i++)
+		{
+			string bron = L1Ammo[i];
+			int cena = L1Ceny[i];
+			L1Button("sklep_" + bron, sklep, () => wybierz(bron, cena));
+		}
+	}
+
 	static void L1Trigger(GameObject go, EventTriggerType type, UnityAction call)
 	{
 		var et = go.GetComponent<EventTrigger>();
@@ -196,23 +217,12 @@ public static partial class Scenes
 		var listaGraczy = Obj("listaGraczy", ui);
 		listaGraczy.SetActive(false);
 
-		// the weapon table: each button chooses its weapon and closes the table
+		// the weapon table and the ammo shop, whose buy button buys the ammo picked
 		var tabelaBroni = Obj("tabelaWyboruBroni", ui);
-		for (int i = -1; i < L1Bronie.Length; i++)
-		{
-			string bron = i < 0 ? "dlon" : L1Bronie[i];
-			L1Button("btn_" + bron, tabelaBroni.transform, () => { inst.ustawBron(bron); inst.wylaczTabeleWyboruBroni(); });
-		}
+		L1TabelaBroni(tabelaBroni.transform, L1Bronie, b => { inst.ustawBron(b); inst.wylaczTabeleWyboruBroni(); });
 		tabelaBroni.SetActive(false);
-
-		// the ammo shop: each button picks the ammo and its price, the buy button buys it
 		var sklep = Obj("tabelaSklepu", ui);
-		for (int i = 0; i < L1Ammo.Length; i++)
-		{
-			string bron = L1Ammo[i];
-			int cena = L1Ceny[i];
-			L1Button("sklep_" + bron, sklep.transform, () => { inst.amunicjeDoJakiejBroniChceKupic(bron); inst.sprawdzCzyGraczMaWystarczajacoDuzoMonet(cena); });
-		}
+		L1Sklep(sklep.transform, (b, cena) => { inst.amunicjeDoJakiejBroniChceKupic(b); inst.sprawdzCzyGraczMaWystarczajacoDuzoMonet(cena); });
 		var cenaAmmo = Txt("cenaAmmo", sklep.transform, "");
 		var kup = L1Button("kupAmmo", sklep.transform, inst.kupAmmo);
 		var kupTxt = Txt("kupTxt", kup.transform, "BUY");

@@ -52,6 +52,14 @@ public static partial class Scenes
 		return t;
 	}
 
+	// a gun panel's fire button "spust": pressed fires, released stops
+	static void MSpust(strzelanieZrobota_multi s, UnityAction strzelaj)
+	{
+		var b = MPrzyciski(s.transform, "spust")[0].gameObject;
+		L1Trigger(b, EventTriggerType.PointerDown, strzelaj);
+		L1Trigger(b, EventTriggerType.PointerUp, s.przestanStrzelac);
+	}
+
 	// an inventory table: cell -> holder, where an item sits
 	static Transform MTabela(string name, Transform parent, int cells)
 	{
@@ -91,6 +99,12 @@ public static partial class Scenes
 		lobby.prefabGracza = GraczMulti;
 		lobby.spawn = Obj("SpawnPoint", null, 0, 1, 0).transform;
 		lobby.ukryjWPokoju = wybor;
+		lobby.nick = Add<InputField>("nick", wybor.transform);
+		for (int i = 0; i < 3; i++)
+		{
+			string tryb = i.ToString();
+			Btn("tryb_" + tryb, wybor.transform, () => lobby.ustawTryb(tryb));
+		}
 		Btn("Graj", wybor.transform, lobby.graj);
 		// the map's bot and vehicles wake once in the room, when my player is the first "Player" they find
 		var mapa = MOff(Obj("Mapa", null)).transform;
@@ -246,7 +260,11 @@ public static partial class Scenes
 		kam.tag = "MainCamera";
 		kam.AddComponent<Camera>();
 		kam.AddComponent<VehicleCamera>().enabled = false;
-		kam.AddComponent<smoothFollow2>().enabled = false;
+		// the robot's and the airplane's follow camera, high and far enough to see players in the robot's aim box ahead
+		var sf = kam.AddComponent<smoothFollow2>();
+		sf.height = 4;
+		sf.distance = 8;
+		sf.enabled = false;
 
 		Obj("siedzenie", t);
 		m.pasekEnergiiParent = Obj("pasekHP", t, 0, 1.4f, 0);
@@ -291,19 +309,26 @@ public static partial class Scenes
 		m.airplaneCtrls = MOff(Obj("airplaneCtrls", c));
 		var air = m.airplaneCtrls.transform;
 		cs.airplaneCtrl = MPrzyciski(air, "gaz", "prawo", "lewo");
-		Obj("bron", air).AddComponent<strzelanieZrobota_multi>();
+		var bomba = Obj("bron", air).AddComponent<strzelanieZrobota_multi>();
+		MSpust(bomba, bomba.zrzucBombe);
 		var f16 = Obj("f16", air).transform;
-		Obj("bronL", f16).AddComponent<strzelanieZrobota_multi>();
-		Obj("bronP", f16).AddComponent<strzelanieZrobota_multi>();
+		var minigun = Obj("bronL", f16).AddComponent<strzelanieZrobota_multi>();
+		MSpust(minigun, minigun.strzelajZf16);
+		var rakiety = Obj("bronP", f16).AddComponent<strzelanieZrobota_multi>();
+		MSpust(rakiety, rakiety.startRockets);
 		m.strzelanieZrobota = MOff(Obj("strzelanieZrobota", c));
-		m.strzelanieZrobota.AddComponent<strzelanieZrobota_multi>();
+		var robot = m.strzelanieZrobota.AddComponent<strzelanieZrobota_multi>();
+		MSpust(robot, robot.strzelajZbroni);
 		m.strzelanieZczolgu = MOff(Obj("strzelanieZczolgu", c));
-		m.strzelanieZczolgu.AddComponent<strzelanieZrobota_multi>();
+		var czolg = m.strzelanieZczolgu.AddComponent<strzelanieZrobota_multi>();
+		MSpust(czolg, czolg.strzelajZczolgu);
 		cs.mchcm = m;
 
 		// the weapon table (open at start), the shop, the inventory, the player list, chat
 		var tabela = Obj("tabelaWyboruBroni", c);
+		L1TabelaBroni(tabela.transform, MBronie, b => { dane.ustawBron(b); dane.wylaczTabeleWyboruBroni(); });
 		var sklep = MOff(Obj("tabelaSklepu", c));
+		L1Sklep(sklep.transform, (b, cena) => { dane.amunicjeDoJakiejBroniChceKupic(b); dane.sprawdzCzyGraczMaWystarczajacoDuzoMonet(cena); });
 		dane.cenaAmmoText = Txt("cena", sklep.transform, "");
 		dane.buyAmmoBtn = Btn("kup", sklep.transform, dane.kupAmmo);
 		dane.buyText = Txt("buyText", dane.buyAmmoBtn.transform, "BUY");

@@ -1,15 +1,16 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-// The start of the "Multiplayer" scene: the typed nickname and the chosen mode ("0" capture the
-// flag, "1" team deathmatch, "2" free for all); graj (the play button) saves the nickname, connects,
-// joins or creates the room of that mode (room property "m") and, once in the room, hides the
-// character choice, shows the map and network-creates the player prefab at the spawn point.
+// The start of the "Multiplayer" scene: the nickname typed in its field and the mode its buttons
+// set through ustawTryb ("0" capture the flag, "1" team deathmatch, "2" free for all); graj (the play
+// button) saves the nickname, connects, joins or creates the room of that mode (room property "m")
+// and, once in the room, hides the character choice, shows the map and network-creates the player
+// prefab at the spawn point.
 public class lobbyMulti : MonoBehaviour {
-	public string nick;
-	public string tryb = "1";
+	public InputField nick;
+	string tryb = "1";
 	public string nazwaPokoju = "pokoj";
-	public byte maxGraczy = 8;
 	[Header("Nazwa prefabu gracza w Resources")]
 	public string prefabGracza;
 	public Transform spawn;
@@ -18,18 +19,20 @@ public class lobbyMulti : MonoBehaviour {
 	[Header("Mapa z botami i pojazdami, pokazywana po wejsciu do pokoju")]
 	public GameObject pokazWPokoju;
 
+	public void ustawTryb(string t) {
+		tryb = t;
+	}
+
 	public void graj() {
-		PlayerPrefs.SetString("nick", nick);
-		PhotonNetwork.playerName = nick;
+		PlayerPrefs.SetString("nick", nick.text);
+		PhotonNetwork.playerName = nick.text;
 		PhotonNetwork.ConnectUsingSettings("1");
 	}
 
 	void OnConnectedToMaster() {
 		RoomOptions opcje = new RoomOptions();
-		opcje.MaxPlayers = maxGraczy;
 		opcje.CustomRoomProperties = new Hashtable();
 		opcje.CustomRoomProperties["m"] = tryb;
-		opcje.CustomRoomPropertiesForLobby = new string[] { "m" };
 		// One room per mode, so a player joins only a room of the mode chosen.
 		PhotonNetwork.JoinOrCreateRoom(nazwaPokoju + tryb, opcje, TypedLobby.Default);
 	}

@@ -15,7 +15,7 @@ public class MenuTests : SceneTest
 
 	static void Press(string button)
 	{
-		Host.Click(GameObject.Find(button).GetComponent<Button>());
+		Click(button);
 		Host.Frame();
 	}
 
@@ -76,16 +76,18 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void SinglePlayer_SecondMission_StartsLvl1WithGroup1()
+	public void SinglePlayer_SecondOfTwoMissions_StartsLvl1WithGroup1()
 	{
 		Load("Menu");
 		Transform misje = GameObject.Find("selectMission").transform;
+		Assert.Equal(2, misje.childCount);
 		misje.GetChild(0).GetComponent<Toggle>().isOn = false;
 		misje.GetChild(1).GetComponent<Toggle>().isOn = true;
 		Press("SinglePlayer");
 		Host.Frame();
 		Assert.Equal(1, PlayerPrefs.GetInt("cLvl"));
 		Assert.Equal("Lvl1", Scene);
+		Assert.Equal(2, instalujDane.getInstance.enemiesLevels.childCount);
 		Assert.True(instalujDane.getInstance.enemiesLevels.GetChild(1).gameObject.activeSelf);
 	}
 
@@ -109,15 +111,17 @@ public class MenuTests : SceneTest
 		Assert.Equal("Coins: 900", Txt("coins"));
 	}
 
-	[Fact]
-	public void Level2_UnlocksFirstTwoWeapons()
+	// one toggle per weapon of the weapon table (15)
+	[Theory, InlineData(2), InlineData(15)]
+	public void Level_UnlocksAsManyWeapons(int lvl)
 	{
-		PlayerPrefs.SetInt("lvl", 2);
+		PlayerPrefs.SetInt("lvl", lvl);
 		Load("Menu");
 		Transform bronie = GameObject.Find("unlockWeapon").transform;
-		for (int i = 0; i < 3; i++) {
-			Assert.Equal(i >= 2, bronie.GetChild(i).GetChild(1).gameObject.activeSelf);
-			Assert.Equal(i < 2, bronie.GetChild(i).GetComponent<Toggle>().interactable);
+		Assert.Equal(15, bronie.childCount);
+		for (int i = 0; i < 15; i++) {
+			Assert.Equal(i >= lvl, bronie.GetChild(i).GetChild(1).gameObject.activeSelf);
+			Assert.Equal(i < lvl, bronie.GetChild(i).GetComponent<Toggle>().interactable);
 		}
 	}
 

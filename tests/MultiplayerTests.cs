@@ -46,14 +46,15 @@ public class MultiplayerTests : SceneTest
 	static Text Child(Transform t, int i) { return t.GetChild(i).GetComponent<Text>(); }
 
 	[Fact]
-	public void Lobby_Play_JoinsRoomOfTheMode_AndCreatesMyPlayer()
+	public void Lobby_NickTyped_ModePressed_Play_JoinsRoomOfTheMode_AndCreatesMyPlayer()
 	{
-		var m = Join("1");
+		var m = Join("2");
 
 		Assert.Equal("Ala", PlayerPrefs.GetString("nick"));
 		Assert.Equal("Ala", PhotonNetwork.playerName);
 		Assert.True(PhotonNetwork.connected);
-		Assert.Equal("1", Room["m"]);
+		Assert.Equal("2", Room["m"]);
+		Assert.Equal("pokoj2", PhotonNetwork.room.name);
 		Assert.Equal(Scenes.GraczMulti + "(Clone)", m.name);
 		Assert.Equal(PhotonNetwork.player, m.photonView.owner);
 	}
@@ -470,10 +471,10 @@ public class MultiplayerTests : SceneTest
 	}
 
 	[Fact]
-	public void WeaponAndShop_ShowAmmo_BuyOrNoCash()
+	public void WeaponAndShop_Buttons_ShowAmmo_BuyOrNoCash()
 	{
 		var d = Join("1").gameCtrl;
-		d.ustawBron("shotgun");
+		Click("btn_shotgun");
 		Assert.Equal("7/98", d.ammoCount.text);
 		Assert.Same(d.ammoSprite[1], d.ammoImg.sprite);
 		Assert.True(d.wszystkieBronieGracza.Find("shotgun").gameObject.activeSelf);
@@ -484,25 +485,26 @@ public class MultiplayerTests : SceneTest
 		Assert.False(d.buyAmmoBtn.interactable);
 
 		PlayerPrefs.SetInt("ammoShotgun_m", 0);
-		d.amunicjeDoJakiejBroniChceKupic("shotgun");
-		d.sprawdzCzyGraczMaWystarczajacoDuzoMonet(300);
+		Click("sklepBtn");
+		Click("sklep_shotgun");
+		Assert.Equal("x200", d.cenaAmmoText.text);
 		Assert.Equal("BUY", d.buyText.text);
 		Host.Click(d.buyAmmoBtn);
 		Assert.Equal(7, PlayerPrefs.GetInt("ammoShotgun_m"));
-		Assert.Equal(700, PlayerPrefs.GetInt("monety"));
-		Assert.Equal("x700", d.monety.text);
+		Assert.Equal(800, PlayerPrefs.GetInt("monety"));
+		Assert.Equal("x800", d.monety.text);
 
 		// an unknown name costs nothing
 		d.amunicjeDoJakiejBroniChceKupic("laser");
 		d.kupAmmo();
-		Assert.Equal(700, PlayerPrefs.GetInt("monety"));
+		Assert.Equal(800, PlayerPrefs.GetInt("monety"));
 	}
 
 	[Fact]
 	public void WeaponTable_ClosesAfterAMoment_ShowingChat_LevelEndGoesToStats()
 	{
 		var d = Join("1").gameCtrl;
-		d.wylaczTabeleWyboruBroni();
+		Click("btn_dlon");
 		Host.Run(0.12f);
 		Assert.True(d.tabelaWyboruBroni.activeSelf);
 		Assert.False(d.chat.activeSelf);

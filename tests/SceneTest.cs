@@ -1,6 +1,7 @@
 // Each test starts from a fresh host: no scene, time 0, empty PlayerPrefs, no Photon room.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,15 +21,19 @@ public abstract class SceneTest
 		Host.Frame();
 	}
 
-	// loads "Multiplayer", chooses a character and plays through the lobby as "Ala"; returns my player
+	protected static void Click(string button)
+	{
+		Host.Click(GameObject.Find(button).GetComponent<Button>());
+	}
+
+	// loads "Multiplayer", chooses a character, types "Ala", presses the mode and play; returns my player
 	protected static mainCharacterCtrlMulti Join(string mode = "1", string postac = "0")
 	{
 		Load("Multiplayer");
 		PlayerPrefs.SetString("wyborPostaci", postac);
-		var lobby = Object.FindObjectOfType<lobbyMulti>();
-		lobby.nick = "Ala";
-		lobby.tryb = mode;
-		lobby.graj();
+		GameObject.Find("nick").GetComponent<InputField>().text = "Ala";
+		Click("tryb_" + mode);
+		Click("Graj");
 		Host.Frame();
 		return Object.FindObjectsOfType<mainCharacterCtrlMulti>().Single(m => m.photonView.isMine);
 	}

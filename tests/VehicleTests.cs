@@ -176,13 +176,9 @@ public class VehicleTests : SceneTest
 		}
 		Near(Camera.main.WorldToScreenPoint(cel.position), m.celownik.position);
 
-		// another player ahead: out of the camera's view (it looks down from 3 up) -> reset; in view -> aimed
+		// another player ahead, in the follow camera's view
 		car.position = new Vector3(10, 0, 0);
 		var inny = PhotonHost.Instantiate(PhotonHost.AddPlayer("Ola"), Scenes.GraczMulti, ct.transform.position + new Vector3(0, 1, 30), Quaternion.identity);
-		Host.Run(1);
-		Near(new Vector3(0, 180, 0), lufa0.localEulerAngles);
-		Near(Vector3.zero, m.celownik.localPosition);
-		sf.height = 1;
 		Host.Run(1);
 		Near((inny.transform.position - lufa0.position).normalized, lufa0.forward);
 
@@ -347,11 +343,12 @@ public class VehicleTests : SceneTest
 	}
 
 	[Fact]
-	public void Guns_Robot_OneGunEach005s_UntilStopped_TargetAndReset()
+	public void Guns_Robot_ButtonHeld_OneGunEach005s_ReleasedStops_TargetAndReset()
 	{
 		var s = Guns("robot");
+		var spust = s.transform.Find("spust").gameObject;
 
-		s.strzelajZbroni();
+		Host.Press(spust);
 		Assert.Equal(1, Count("naboj"));
 		Assert.Equal(1, Count("FxMachinecunMuzzleFlash"));
 		Host.Run(0.2f);
@@ -359,7 +356,7 @@ public class VehicleTests : SceneTest
 		var pos = Object.FindObjectsOfType<PhotonView>().Where(v => v.name == "naboj(Clone)").Select(v => v.transform.position).ToList();
 		for (int i = 0; i < 3; i++)
 			Assert.Contains(s.robot.GetChild(i).GetChild(0).position, pos);
-		s.przestanStrzelac();
+		Host.Release(spust);
 		Host.Run(1);
 		Assert.Equal(4, Count("naboj"));
 

@@ -19,9 +19,7 @@ public class TypedLobby
 
 public class RoomOptions
 {
-	public byte MaxPlayers;
 	public Hashtable CustomRoomProperties;
-	public string[] CustomRoomPropertiesForLobby;
 }
 
 public class Room

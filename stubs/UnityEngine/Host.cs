@@ -365,7 +365,10 @@ namespace UnityEngine
 			{
 				Delegate r = null;
 				foreach (var one in d.GetInvocationList())
-					r = Delegate.Combine(r, one.Target != null && map.TryGetValue(one.Target, out var nt) ? Delegate.CreateDelegate(d.GetType(), nt, one.Method) : one);
+				{
+					var nt = MapValue(one.Target, map);
+					r = Delegate.Combine(r, nt != one.Target ? Delegate.CreateDelegate(d.GetType(), nt, one.Method) : one);
+				}
 				return r;
 			}
 			if (v is Array a && a.Rank == 1)
@@ -383,7 +386,8 @@ namespace UnityEngine
 				return nl;
 			}
 			string ns = t.Namespace ?? "";
-			if ((t.IsSerializable && !ns.StartsWith("System")) || ns.StartsWith("UnityEngine"))
+			// a listener's captured values (a call with its argument) are copied like a serialized class
+			if ((t.IsSerializable && !ns.StartsWith("System")) || ns.StartsWith("UnityEngine") || t.IsDefined(typeof(CompilerGeneratedAttribute)))
 			{
 				var n = RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;

@@ -41,4 +41,9 @@ namespace UnityEngine.UI
 	{
 		public bool isOn;
 	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+	}
 }
