@@ -20,9 +20,7 @@ public class TypedLobby
 
 public class RoomOptions
 {
-	public byte MaxPlayers;
 	public Hashtable CustomRoomProperties;
-	public string[] CustomRoomPropertiesForLobby;
 }
 
 public class Room
