@@ -2,8 +2,9 @@ using UnityEngine;
 
 // A thrown weapon (granat, koktajl, trucizna, c4, nabojBazooki). After czasDoWybuchu it goes off
 // with "effectExplosion" and hits everything within promien: in single player the enemies
-// (przeciwnikCtrl); in multiplayer (multi, set by strzelajZbroniMulti on the thrower's copy) the
-// players, bots and vehicles by their RPCs. Then it removes itself.
+// (przeciwnikCtrl); in multiplayer (multi, set on the thrower's copy by strzelajZbroniMulti or the
+// plane's bomb drop) the players, hit as by the thrower (the view's owner), bots and vehicles by
+// their RPCs. Then it removes itself.
 public class obiektRzucany : Photon.MonoBehaviour {
 	public bool multi;
 	public float czasDoWybuchu = 3f;
@@ -22,7 +23,7 @@ public class obiektRzucany : Photon.MonoBehaviour {
 		if (multi) {
 			foreach (mainCharacterCtrlMulti gracz in FindObjectsOfType<mainCharacterCtrlMulti>()) {
 				if (wZasiegu(gracz))
-					gracz.photonView.RPC("dostalZGranata", gracz.photonView.owner);
+					gracz.photonView.RPC("graczDostalOdInnegoGracza", gracz.photonView.owner, photonView.ownerId);
 			}
 			foreach (enemyCtrl bot in FindObjectsOfType<enemyCtrl>()) {
 				if (wZasiegu(bot))

@@ -252,6 +252,7 @@ public class strzelajZbroniMulti : MonoBehaviour {
 		
 
 	private void rzutObiektu(){
+		utworzonaBron = null;
 		if (gameCtrl.nazwaWybranejBroni == "noz") {
 			if (PlayerPrefs.GetInt ("ammoNoz_m") > 0) {
 				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/noz", pktUtworzeniaBroni.position, Quaternion.identity, 0);
@@ -297,8 +298,10 @@ public class strzelajZbroniMulti : MonoBehaviour {
 			}
 		}
 		animatorGlownejPostaci.SetBool ("rzut", false);
-		RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody> ();
-		RButworzonejBroni.AddForce (pktUtworzeniaBroni.transform.TransformDirection (Vector3.forward) * 1000);
+		if (utworzonaBron != null) { //bez amunicji nic nie powstalo, ale strzelanie i tak sie konczy
+			RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody> ();
+			RButworzonejBroni.AddForce (pktUtworzeniaBroni.transform.TransformDirection (Vector3.forward) * 1000);
+		}
 		przestanStrzelac (); //rzucilismy i od razu koniec strzelania
 
 

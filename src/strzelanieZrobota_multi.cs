@@ -85,7 +85,7 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
             // that time do nothing.
             canShoot = !canShoot;
             Transform t = robot.GetChild(0).GetChild(0);
-            PhotonNetwork.Instantiate("bronie/granat", t.position, t.rotation, 0);
+            PhotonNetwork.Instantiate("bronie/granat", t.position, t.rotation, 0).GetComponent<obiektRzucany>().multi = true;
             Invoke("resetBtnBomb", 2);
         }
         

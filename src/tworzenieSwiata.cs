@@ -118,6 +118,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                 {
                     GameObject stworzonyPrzedmiot = Instantiate(Resources.Load("szescianyDoZebrania/" + hitInfo.collider.tag), hitInfo.collider.transform.position, Quaternion.identity) as GameObject;
                     stworzonyPrzedmiot.GetComponent<zbierzItem>().enabled = true;
+                    Destroy(stworzonyPrzedmiot.GetComponent<zbierzItemMulti>());
                     aSource.PlayOneShot(aClips[1], 1);
                     if (hitInfo.collider.tag.Contains("x2") || hitInfo.collider.tag == "c_drzwi1_obrot" || hitInfo.collider.tag == "c_lodowka_obrot" ||
                         hitInfo.collider.tag.Contains("x4") || hitInfo.collider.tag.Contains("x3") || hitInfo.collider.tag == "c_okno_wysokie_obrot")

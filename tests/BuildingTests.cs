@@ -161,6 +161,17 @@ public class BuildingTests : SceneTest
 	}
 
 	[Fact]
+	public void ACollectibleFromALongPressIsPickedUpWithoutError()
+	{
+		Load("Lvl1");
+		Dotknij(Trawa, 0.6f);
+		Zbierane[0].transform.position = GameObject.FindGameObjectWithTag("Player").transform.position;
+		Host.Frame();
+		Assert.Equal(501, PlayerPrefs.GetInt("c_trawa_klocek_count"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void PickupFindsTheHotbarSlotOrFillsTheFirstEmptyCell()
 	{
 		PlayerPrefs.SetInt("firstRun", 1);

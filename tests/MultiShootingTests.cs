@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MultiShootingTests : SceneTest
@@ -168,6 +169,18 @@ public class MultiShootingTests : SceneTest
 	}
 
 	[Fact]
+	public void Throws_EmptyGrenadeStock_NothingThrown_FiringEnds_PistolFiresAfter()
+	{
+		var m = Join();
+		PlayerPrefs.SetInt("ammoPistolet_m", 5);
+		PlayerPrefs.SetInt("ammoGranat_m", 0);
+		Assert.Null(Rzut(m, "granat", "granat"));
+		Aim(m, new Vector3(0, 50, 10));
+		Fire(m, "pistolet");
+		Assert.Equal("4/80", Ammo(m));
+	}
+
+	[Fact]
 	public void Throws_BazookaRocketWithItsSoundAndStrongPush_KnifeThrown()
 	{
 		var m = Join();
@@ -210,6 +223,27 @@ public class MultiShootingTests : SceneTest
 		Assert.Equal(m.hpWartosc + " HP", m.hp.text);
 		Assert.Equal(90, Maszyna("car").hpValue);
 		Assert.Equal(100, Maszyna("robot").hpValue);
+	}
+
+	[Fact]
+	public void Grenade_FreeForAll_AnotherPlayersGrenadeKillsMe_ScoresTheThrower_StatsAfter3s()
+	{
+		var m = Join("2");
+		var ola = PhotonHost.AddPlayer("Ola");
+		PhotonNetwork.room.customProperties["Ola_name"] = 0;
+		var g = PhotonHost.Instantiate(ola, "bronie/granat", m.transform.position, Quaternion.identity);
+		g.GetComponent<obiektRzucany>().multi = true;
+		g.GetComponent<Rigidbody>().isKinematic = true;
+		m.hpWartosc = 1;
+		for (int i = 0; i < 200 && g; i++)
+			Host.Frame();
+
+		Assert.Equal("0 HP", m.hp.text);
+		Assert.Equal(1, PhotonNetwork.room.customProperties["Ola_name"]);
+		Host.Run(2.9f);
+		Assert.Equal("Multiplayer", SceneManager.GetActiveScene().name);
+		Host.Run(0.2f);
+		Assert.Equal("stats", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]

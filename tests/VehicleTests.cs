@@ -376,6 +376,20 @@ public class VehicleTests : SceneTest
 	}
 
 	[Fact]
+	public void Guns_PlaneBomb_HurtsTheBotAndPlayerBesideIt()
+	{
+		var s = Guns("airplane");
+		var bot = GameObject.Find("enemy 1_bot").GetComponent<enemyCtrl>();
+		bot.mojeZachowanie = enemyCtrl.zachowanie.neutralny;
+		bot.transform.position = new Vector3(23, 0, 17);
+		m.transform.position = new Vector3(20, 1, 16);
+		s.zrzucBombe();
+		Host.Run(3.1f);
+		Assert.Equal(90, bot.hp);
+		Assert.InRange(m.hpWartosc, 91, 95);
+	}
+
+	[Fact]
 	public void Guns_F16Rockets_Bomb2sLockout_TankShotAndAim()
 	{
 		var s = Guns("airplane");
