@@ -340,6 +340,9 @@ public static partial class Scenes
 			r.AddComponent<Rigidbody>();
 			if (n != "noz")
 				r.AddComponent<obiektRzucany>();
+			// the rocket goes off soon after it reaches its target; the others keep their fuse
+			if (n == "nabojBazooki")
+				r.GetComponent<obiektRzucany>().czasDoWybuchu = 1f;
 		}
 		// the generator's object: its first child is the part shown once the spot is free
 		Obj("model", Host.Asset("generator/drzewo").transform).AddComponent<MeshRenderer>();

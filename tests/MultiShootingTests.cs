@@ -160,7 +160,7 @@ public class MultiShootingTests : SceneTest
 			Assert.Equal(PhotonNetwork.player, g.GetComponent<PhotonView>().owner);
 			Assert.Equal("1", Ammo(m));
 			Assert.Equal(1, PlayerPrefs.GetInt(klucz));
-			Assert.Equal(1000, g.GetComponent<Rigidbody>().velocity.z, 1);
+			Assert.Equal(20, g.GetComponent<Rigidbody>().velocity.z, 1);
 			Assert.Same(m.gameCtrl.wszystkieDzwieki[6], m.gameCtrl.zrodloDzwieku.lastPlayed);
 			Object.Destroy(g);
 			Host.Run(0.2f);
@@ -175,7 +175,7 @@ public class MultiShootingTests : SceneTest
 		PlayerPrefs.SetInt("ammoBazooka_m", 2);
 		var r = Rzut(m, "bazooka", "nabojBazooki");
 		Assert.Equal(sz.pktUtworzeniaRakiety.position, r.transform.position);
-		Assert.Equal(6000, r.GetComponent<Rigidbody>().velocity.z, 1);
+		Assert.Equal(120, r.GetComponent<Rigidbody>().velocity.z, 1);
 		Assert.True(r.GetComponent<obiektRzucany>().multi);
 		Assert.Equal("1", Ammo(m));
 		Assert.Same(m.gameCtrl.wszystkieDzwieki[10], m.gameCtrl.zrodloDzwieku.lastPlayed);
@@ -184,22 +184,20 @@ public class MultiShootingTests : SceneTest
 		PlayerPrefs.SetInt("ammoNoz_m", 2);
 		var noz = Rzut(m, "noz", "noz");
 		Assert.Equal(sz.pktUtworzeniaBroni.position, noz.transform.position);
-		Assert.Equal(1000, noz.GetComponent<Rigidbody>().velocity.z, 1);
+		Assert.Equal(20, noz.GetComponent<Rigidbody>().velocity.z, 1);
 		Assert.Equal("1", Ammo(m));
 	}
 
 	[Fact]
-	public void Grenade_LandingAmongBotPlayerAndCar_ExplodesAndHitsThemAll()
+	public void Grenade_ThrownAtABot_LandsAmongBotPlayerAndCar_ExplodesAndHitsThemAll()
 	{
 		var m = Join();
 		var bot = Bot;
 		bot.mojeZachowanie = enemyCtrl.zachowanie.neutralny;
-		bot.transform.position = new Vector3(13, 0, -6);
-		m.transform.position = new Vector3(10, 1, -8);
+		bot.transform.position = new Vector3(12, 0, -3);
+		m.transform.position = new Vector3(12, 1, -7);
 		PlayerPrefs.SetInt("ammoGranat_m", 1);
 		var g = Rzut(m, "granat", "granat");
-		g.GetComponent<Rigidbody>().isKinematic = true;
-		g.transform.position = new Vector3(10, 0.5f, -4.5f);
 		for (int i = 0; i < 200 && g; i++)
 			Host.Frame();
 
@@ -210,25 +208,6 @@ public class MultiShootingTests : SceneTest
 		Assert.Equal(m.hpWartosc + " HP", m.hp.text);
 		Assert.Equal(90, Maszyna("car").hpValue);
 		Assert.Equal(100, Maszyna("robot").hpValue);
-	}
-
-	[Fact]
-	public void Grenade_SinglePlayer_HitsTheEnemyInItsRadiusOnly()
-	{
-		Load("Lvl1");
-		var wrog = GameObject.Find("przeciwnik").GetComponent<przeciwnikCtrl>();
-		var daleko = Object.Instantiate(wrog.gameObject, wrog.transform.position + new Vector3(30, 0, 0), Quaternion.identity).GetComponent<przeciwnikCtrl>();
-		int hp = wrog.hp;
-		var g = (GameObject)Object.Instantiate(Resources.Load("bronie/granat"), wrog.transform.position, Quaternion.identity);
-		g.GetComponent<Rigidbody>().isKinematic = true;
-		for (int i = 0; i < 200 && g; i++)
-		{
-			g.transform.position = wrog.transform.position;
-			Host.Frame();
-		}
-
-		Assert.InRange(wrog.hp, hp - 9, hp - 5);
-		Assert.Equal(hp, daleko.hp);
 	}
 
 	[Fact]
@@ -257,6 +236,16 @@ public class MultiShootingTests : SceneTest
 		Assert.Equal(0.9f, model.GetChild(0).GetChild(0).localScale.x, 3);
 		Assert.Equal(2, model.GetComponent<AudioSource>().playCount);
 		Assert.Equal(0, bot.transform.GetChild(0).GetComponent<AudioSource>().playCount);
+	}
+
+	[Fact]
+	public void Bot_Aggressive_ComingAlongADiagonal_Strikes()
+	{
+		var m = Join();
+		m.transform.position = new Vector3(6, 1, -25);
+		Host.Run(2.2f);
+		Assert.InRange(m.hpWartosc, 91, 95);
+		Assert.Equal(1, Ile("krew"));
 	}
 
 	[Fact]

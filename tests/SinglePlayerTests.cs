@@ -357,9 +357,25 @@ public class SinglePlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void Bazooka_RakietaLeciDoPrzodu()
+	public void Granat_RzuconyWeWroga_PoZapalnikuRaniTylkoBliskiego()
 	{
 		Load("Lvl1");
+		var wrog = Wrog();
+		var daleko = Object.Instantiate(wrog.gameObject, wrog.transform.position + new Vector3(30, 0, 0), Quaternion.identity).GetComponent<przeciwnikCtrl>();
+		Wybierz("granat");
+		Trzymaj(0.6f);
+		Host.Run(2.5f);
+		Assert.Equal(100, wrog.hp);
+		Host.Run(0.5f);
+		Assert.InRange(wrog.hp, 91, 95);
+		Assert.Equal(100, daleko.hp);
+	}
+
+	[Fact]
+	public void Bazooka_RakietaLeciDoPrzodu_WrogTrzydziesciPrzedTraciHp()
+	{
+		Load("Lvl1");
+		Wrog().transform.position = Gracz.position + new Vector3(0, 0, 30);
 		Wybierz("bazooka");
 
 		Trzymaj(0.35f);
@@ -369,6 +385,8 @@ public class SinglePlayerTests : SceneTest
 		Assert.Same(Dzwiek(10), Ostatni);
 		Assert.Equal("99", Gra.ammoCount.text);
 		Assert.True(rakieta.GetComponent<Rigidbody>().velocity.z > 0);
+		Host.Run(1f);
+		Assert.InRange(Wrog().hp, 91, 95);
 	}
 
 	[Fact]

@@ -20,9 +20,10 @@ namespace UnityEngine.AI
 
 		Vector3 ToDest { get { Vector3 d = dest - transform.position; d.y = 0f; return d; } }
 
-		public float remainingDistance { get { return hasPath ? ToDest.magnitude : 0f; } }
+		// at most stoppingDistance once arrived (the last step may leave a rounding rest)
+		public float remainingDistance { get { float r = hasPath ? ToDest.magnitude : 0f; return r <= stoppingDistance + 0.0001f ? Mathf.Min(r, stoppingDistance) : r; } }
 
-		bool Arrived { get { return remainingDistance <= stoppingDistance + 0.0001f; } }
+		bool Arrived { get { return remainingDistance <= stoppingDistance; } }
 
 		public Vector3 velocity { get { return !enabled || !hasPath || Arrived ? Vector3.zero : vel; } }
 

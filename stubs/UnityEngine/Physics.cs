@@ -70,18 +70,27 @@ namespace UnityEngine
 		public float mass = 1f;
 		public bool useGravity = true, isKinematic;
 
-		public void AddForce(Vector3 force) => velocity += force / mass;
+		// Unity's default force mode: a push over one fixed step
+		public void AddForce(Vector3 force) => velocity += force * Time.fixedDeltaTime / mass;
 
+		// moves by its velocity; the first non-trigger collider in its way (not its own, nor one it starts
+		// inside) stops it just short, at rest
 		internal override void EngineFixedStep(float dt)
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			var col = GetComponent<Collider>();
 			var box = col != null && col.enabled ? col.bounds : new Bounds(transform.position, Vector3.zero);
-			var motion = velocity * dt;
-			float dy = Physics.Land(this, box, motion, false, out bool grounded);
-			if (grounded) velocity.y = 0;
-			transform.position += new Vector3(motion.x, dy, motion.z);
+			var dir = velocity.normalized;
+			float go = velocity.magnitude * dt;
+			foreach (var c in Physics.Colliders())
+			{
+				var b = c.bounds;
+				b.extents += box.extents;
+				if (!c.isTrigger && !c.transform.IsChildOf(transform) && Physics.Slab(box.center, dir, b, out float t, out _) && t - 0.001f < go)
+				{ go = Math.Max(0, t - 0.001f); velocity = Vector3.zero; }
+			}
+			transform.position += dir * go;
 		}
 	}
 
@@ -139,7 +148,7 @@ namespace UnityEngine
 			return new Bounds(t.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
 		}
 
-		static Collider[] Colliders() => Host.SceneComponents.OfType<Collider>().Where(c => c.enabled).ToArray();
+		internal static Collider[] Colliders() => Host.SceneComponents.OfType<Collider>().Where(c => c.enabled).ToArray();
 		static Collider2D[] Colliders2D() => Host.SceneComponents.OfType<Collider2D>().Where(c => c.enabled).ToArray();
 
 		// how far a box moving by motion may go down: it stops on top of the first non-trigger collider
@@ -204,7 +213,7 @@ namespace UnityEngine
 		}
 
 		// distance along dir (unit) to the box, and the face normal; false when missed or behind
-		static bool Slab(Vector3 o, Vector3 d, Bounds b, out float t, out Vector3 normal)
+		internal static bool Slab(Vector3 o, Vector3 d, Bounds b, out float t, out Vector3 normal)
 		{
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			int axis = 0;
