@@ -314,8 +314,8 @@ namespace UnityEngine
 					if (a is Behaviour ab) ((Behaviour)b).enabled = ab.enabled;
 				}
 				var t = root.transform;
-				if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-				else { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
+				t.position = pos ?? srcGo.transform.position;
+				t.rotation = rot ?? srcGo.transform.rotation;
 			}
 			finally { building--; }
 			if (building == 0) foreach (var g in made) Refresh(g, false);
