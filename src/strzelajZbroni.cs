@@ -486,13 +486,15 @@ public class strzelajZbroni : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The magazine is set to exactly ileDodac and that amount is taken from the reserve, e.g.
-	/// pistol reserve 45 with 20 gives 20 in the magazine and 25 in reserve, shown as "20/25".
+	/// The magazine is set to ileDodac, or to what the reserve holds if less, and that amount is
+	/// taken from the reserve, e.g. pistol reserve 45 with 20 gives 20 in the magazine and 25 in
+	/// reserve, shown as "20/25"; a reserve of 5 gives "5/0".
 	/// </summary>
 	private void przeladujAmmo(string bron, int ileDodac)
 	{
 		globalData.dane.gameCtrl.wlaczDzwiek(13);
 		int @int = PlayerPrefs.GetInt("ammo" + bron + "_k");
+		ileDodac = (int)Mathf.Min(ileDodac, @int);
 		@int -= ileDodac;
 		PlayerPrefs.SetInt("ammo" + bron + "_k", @int);
 		PlayerPrefs.SetInt("ammo" + bron + "_m", ileDodac);

@@ -399,9 +399,10 @@ public class strzelajZbroniMulti : MonoBehaviour {
 	private void przeladujAmmo(string bron, int ileDodac) {
 		gameCtrl.wlaczDzwiek(13);
 		int ammoK = PlayerPrefs.GetInt ("ammo"+bron+"_k");
+		ileDodac = (int)Mathf.Min (ileDodac, ammoK); //nie wiecej niz zostalo w zapasie
 		ammoK -= ileDodac; //po przez przyslonieto dekrementujemy amunicje kupiona o ileDodac ile dodamy
 		PlayerPrefs.SetInt ("ammo" + bron+"_k", ammoK);
-		PlayerPrefs.SetInt ("ammo" +bron+"_m", ileDodac);  //ustawiamy wartosc magazynka na pelny, czyli przeladowalismy
+		PlayerPrefs.SetInt ("ammo" +bron+"_m", ileDodac);  //ustawiamy wartosc magazynka na pelny (lub reszte zapasu), czyli przeladowalismy
 		int ammoM = PlayerPrefs.GetInt ("ammo"+bron+"_m"); //zbieramy za mowhniewacznie cala amunicje magazynkami
 		ammoTxt.text = ammoM.ToString () + "/" + ammoK.ToString (); //wyrzuca nam na tekst na wieksz
 

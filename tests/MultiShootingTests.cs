@@ -77,6 +77,11 @@ public class MultiShootingTests : SceneTest
 		Assert.Equal("20/0", Ammo(m));
 		Assert.Equal(20, PlayerPrefs.GetInt("ammoPistolet_m"));
 		Stop(m);
+		PlayerPrefs.SetInt("ammoPistolet_m", 0);
+		PlayerPrefs.SetInt("ammoPistolet_k", 5);
+		Fire(m, "pistolet");
+		Assert.Equal("5/0", Ammo(m));
+		Stop(m);
 
 		PlayerPrefs.SetInt("ammoMinigun_m", 50);
 		PlayerPrefs.SetInt("ammoMinigun_k", 100);

@@ -150,6 +150,11 @@ public class SinglePlayerTests : SceneTest
 		Assert.Equal("x800", Gra.monety.text);
 		Assert.Equal("7/98", Gra.ammoCount.text);
 		Assert.Equal(new[] { "shotgun" }, AktywneBronie());
+
+		Host.SetAxis("Vertical", 1);
+		Host.Run(1f);
+		Assert.Equal(801, PlayerPrefs.GetInt("monety"));
+		Assert.Equal("x801", Gra.monety.text);
 	}
 
 	[Fact]
@@ -309,6 +314,10 @@ public class SinglePlayerTests : SceneTest
 		Assert.Equal(100, wrog.hp);
 		Assert.Equal(0, PlayerPrefs.GetInt("ammoPistolet_m"));
 		Assert.False(Gra.animatorGlownejPostaci.GetBool("strzela"));
+
+		PlayerPrefs.SetInt("ammoPistolet_k", 5);
+		Trzymaj(1f);
+		Assert.Equal("5/0", Gra.ammoCount.text);
 	}
 
 	[Fact]

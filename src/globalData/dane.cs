@@ -225,13 +225,14 @@ namespace globalData
         }
 
         /// <summary>
-        /// Reads the saved balance, subtracts the stored price and saves it back; e.g. 1000 with a
-        /// price of 200 leaves 800 and shows "x800".
+        /// Reads the saved balance, subtracts the stored price and saves it back into PlayerPrefs
+        /// and monetyWartosc; e.g. 1000 with a price of 200 leaves 800 and shows "x800".
         /// </summary>
         public static void odejmnijMonety()
         {
             int hipergotowka = PlayerPrefs.GetInt("monety");
             hipergotowka -= ilePotrzebujeMonetDoKupna;
+            monetyWartosc = hipergotowka;
             PlayerPrefs.SetInt("monety", hipergotowka);
             monety.text = "x" + hipergotowka.ToString();
         }
