@@ -16,7 +16,7 @@ public class przyblizSzescian : MonoBehaviour {
         Physics.Raycast(transform.position, transform.TransformDirection(Vector3.right), out hitRight, 5f);
 
         if (hitForward.collider != null) {
-            if (hitForward.collider.name.Contains("c_") && !hitForward.collider.tag.Contains("x2") && !transform.name.Contains("x2") || !transform.tag.Contains("x2")) {
+            if (hitForward.collider.name.Contains("c_") && !hitForward.collider.tag.Contains("x2") && (!transform.name.Contains("x2") || !transform.tag.Contains("x2"))) {
                 ilePrzesunac = 2.5f;
                 transform.position = hitForward.transform.position + hitForward.normal * ilePrzesunac;
             }
@@ -27,7 +27,7 @@ public class przyblizSzescian : MonoBehaviour {
         }
 
         if (hitBack.collider != null) {
-            if (hitBack.collider.name.Contains("c_") && !hitBack.collider.tag.Contains("x2") && !transform.name.Contains("x2") || !transform.tag.Contains("x2")) {
+            if (hitBack.collider.name.Contains("c_") && !hitBack.collider.tag.Contains("x2") && (!transform.name.Contains("x2") || !transform.tag.Contains("x2"))) {
                 ilePrzesunac = 2.5f;
                 transform.position = hitBack.transform.position + hitBack.normal * ilePrzesunac;
             }
@@ -38,7 +38,7 @@ public class przyblizSzescian : MonoBehaviour {
         }
 
         if (hitLeft.collider != null) {
-            if (hitLeft.collider.name.Contains("c_") && !hitLeft.collider.tag.Contains("x2") && !transform.name.Contains("x2") || !transform.tag.Contains("x2")) {
+            if (hitLeft.collider.name.Contains("c_") && !hitLeft.collider.tag.Contains("x2") && (!transform.name.Contains("x2") || !transform.tag.Contains("x2"))) {
                 ilePrzesunac = 2.5f;
             }
             else {
@@ -49,7 +49,7 @@ public class przyblizSzescian : MonoBehaviour {
         }
 
         if (hitRight.collider != null) {
-            if (hitRight.collider.name.Contains("c_") && !hitRight.collider.tag.Contains("x2") && !transform.name.Contains("x2") || !transform.tag.Contains("x2")) {
+            if (hitRight.collider.name.Contains("c_") && !hitRight.collider.tag.Contains("x2") && (!transform.name.Contains("x2") || !transform.tag.Contains("x2"))) {
                 ilePrzesunac = 2.5f;
             }
             else {

@@ -93,6 +93,8 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 			czas = 0; //bardzo wazne sa wykorzstywane czasowo wszystkie defaultowe zmienne
 			odliczajCzas = false;
 			zniszczKlocek = false;
+		} else {
+			przestanNiszczyc (); //puszczenie konczy przytrzymanie ktore zniszczylo klocek
 		}
 	}
 
@@ -131,7 +133,6 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                     }
                 }
         }
-		Invoke ("przestanNiszczyc", 0.5f); //przelaczamy flage niszczenia po 0.5 sec
 	}
 
 	private void przestanNiszczyc() {

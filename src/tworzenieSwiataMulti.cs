@@ -121,6 +121,8 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 									{
 										proxy = PhotonNetwork.Instantiate("szesciany/" + nazwaSzescianu, hit.point + Vector3.up * 1.25f, Quaternion.identity, 0);
 
+										proxy.transform.SetParent(swiat);
+
 										// Items whose tag contains "obrot" open the rotation panel
 										// and defer the stock update to it; other items update
 										// their stock at once.
@@ -164,7 +166,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 									{
 										PlayerPrefs.DeleteKey(nazwaSzescianu + "_count");
 
-										PhotonNetwork.Destroy(item.gameObject);
+										Destroy(item.gameObject);
 
 										break;
 									}
@@ -180,6 +182,11 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 			odliczajCzas = false;
 
 			zniszczKlocek = false;
+		}
+		else
+		{
+			// The release ends the long press that removed a block.
+			przestanNiszczyc();
 		}
 	}
 
@@ -266,9 +273,6 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
 				}
 			}
 		}
-
-		// Clears the removal flag after 0.5 s so a later tap can place again.
-		Invoke("przestanNiszczyc", 0.5f);
 	}
 
 	void stworzMalyItem(RaycastHit hit)

@@ -40,11 +40,9 @@ public class zapiszDane : MonoBehaviour {
 			PlayerPrefs.SetFloat ("y_szescianNr" + i, szescian.transform.position.y);
 			PlayerPrefs.SetFloat ("yObrot_szescianNr" + i, szescian.transform.eulerAngles.y);
 			PlayerPrefs.SetFloat ("z_szescianNr" + i, szescian.transform.position.z);
-
-			// The count is written only inside the loop, so with no children an older count stays
-			// and its blocks reload.
-			PlayerPrefs.SetInt ("liczbaSzescianow", transform.childCount);
 		}
+
+		PlayerPrefs.SetInt ("liczbaSzescianow", transform.childCount);
 
 		PlayerPrefs.Save ();
 	}

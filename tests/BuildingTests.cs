@@ -67,6 +67,16 @@ public class BuildingTests : SceneTest
 		Assert.Same(Budowa.aClips[0], Budowa.aSource.lastPlayed);
 		Assert.Equal("499", item.txt.text);
 		Assert.Equal(499, PlayerPrefs.GetInt("c_trawa_klocek_count"));
+
+		// a hold past 1 s removes without placing; a tap just after a removal removes nothing
+		Dotknij(Trawa, 1.2f);
+		Assert.Equal(4, Swiat.childCount);
+		Assert.Equal("499", item.txt.text);
+		var kamien = Swiat.GetChild(1).gameObject;
+		Dotknij(blok.position, 0.6f);
+		Dotknij(kamien.transform.position, 0.1f);
+		Host.Run(0.5f);
+		Assert.True(kamien != null);
 	}
 
 	[Fact]
@@ -194,8 +204,11 @@ public class BuildingTests : SceneTest
 	{
 		Load("Lvl1");
 		var blok = (GameObject)Object.Instantiate(Resources.Load("szesciany/c_kamien_klocek"), Trawa + Vector3.right * 1.8f, Quaternion.identity);
+		// beside a two-cell sofa: half of it and half a block away
+		var obok = (GameObject)Object.Instantiate(blok, new Vector3(-38.2f, 1.25f, 20), Quaternion.identity);
 		Host.Frame();
 		Blisko(Trawa + Vector3.right * 2.5f, blok.transform.position);
+		Blisko(new Vector3(-36.25f, 1.25f, 20), obok.transform.position);
 	}
 
 	[Fact]
@@ -223,6 +236,15 @@ public class BuildingTests : SceneTest
 		Assert.False(cc.enabled);
 		Host.Run(1.5f);
 		Assert.True(cc.enabled);
+
+		// with every block removed, the save loads an empty world
+		foreach (Transform t in Swiat)
+			Object.Destroy(t.gameObject);
+		Host.Frame();
+		Host.Click(Btn("zapiszBtn"));
+		Load("Lvl1");
+		Host.Run(1.05f);
+		Assert.Equal(0, Swiat.childCount);
 	}
 
 	[Fact]

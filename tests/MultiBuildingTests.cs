@@ -136,6 +136,12 @@ public class MultiBuildingTests : SceneTest
 		Assert.Same(tw.aClips[1], tw.aSource.lastPlayed);
 		Assert.Equal(499, Count("c_trawa_klocek"));
 		Assert.Empty(Named("c_trawa_klocek"));
+
+		// a hold past 1 s removes without placing
+		Tap(Ground);
+		Tap(Front, 1.2f);
+		Assert.Empty(Named("c_trawa_klocek"));
+		Assert.Equal(498, Count("c_trawa_klocek"));
 	}
 
 	[Fact]

@@ -118,7 +118,14 @@ public static class PhotonNetwork
 		return PhotonHost.Instantiate(null, prefabName, position, rotation);
 	}
 
-	public static void Destroy(GameObject go) { Object.Destroy(go); }
+	// as Photon does, an object without a PhotonView is refused with an error and stays
+	public static void Destroy(GameObject go)
+	{
+		if (go.GetComponent<PhotonView>() == null)
+			Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + go.name);
+		else
+			Object.Destroy(go);
+	}
 }
 
 // The host's side: other players in the room, their objects, and the network between the views.
