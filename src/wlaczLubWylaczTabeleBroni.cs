@@ -45,6 +45,10 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour
 		{
 			tabelaInwentarza.SetActive(false);
 
+			globalData.dane.moznaPrzeciagac = false;
+
+			touchPad.SetActive(true);
+
 			if (chat != null && chatCd.transform.localPosition.x == -90)
 			{
 				chat.SetActive(true);
@@ -103,6 +107,10 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour
 		if (tabelaInwentarza.activeInHierarchy)
 		{
 			tabelaInwentarza.SetActive(false);
+
+			globalData.dane.moznaPrzeciagac = false;
+
+			touchPad.SetActive(true);
 
 			if (chat != null && chatCd.transform.localPosition.x == -90)
 			{
@@ -234,6 +242,12 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour
 			chat.SetActive(false);
 			chatCd.SetActive(false);
 
+			if (tabelaInwentarza.activeInHierarchy)
+			{
+				globalData.dane.moznaPrzeciagac = false;
+
+				touchPad.SetActive(true);
+			}
 			tabelaInwentarza.SetActive(false);
 			tabela.SetActive(false);
 			tabelaSklepu.SetActive(false);

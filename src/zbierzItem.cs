@@ -3,8 +3,8 @@
  * touches it, plays its sound and files itself into the on-screen inventory by its own tag. It
  * first looks for a slot already holding that tag, in tabelaItemow2 for tags containing "klocek"
  * or in tabelaItemow otherwise, then in tabelaItemowDolna, and raises the saved count there. If
- * nothing matches, it saves a count of 1, loads the matching prefab from Resources and places it
- * in the first empty slot.
+ * nothing matches, it loads the matching prefab from Resources, places it in the first empty slot
+ * and saves a count of 1; with no empty slot nothing is saved and the pickup stays.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -75,9 +75,9 @@ public class zbierzItem : MonoBehaviour {
                     return;
                 }
             }
-            // No matching slot was found anywhere, so the count starts again at 1 and replaces any
-            // value saved under this tag.
-            PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
+            // No matching slot was found anywhere, so the item goes to the first empty holder and
+            // its count starts again at 1, replacing any value saved under this tag; with no empty
+            // holder the new icon is dropped and nothing is saved.
             GameObject go = Instantiate(Resources.Load("szescianyDoTabeli/" + this.transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
             Transform trans = go.transform;
             if (this.transform.tag.Contains("klocek"))
@@ -91,6 +91,7 @@ public class zbierzItem : MonoBehaviour {
                         trans.parent = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
                         trans.localPosition = Vector3.zero;
                         trans.localScale = new Vector3(2, 2);
+                        PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                         Invoke("zniszcz", 0.16f);
                         break;
                     }
@@ -105,11 +106,16 @@ public class zbierzItem : MonoBehaviour {
                         trans.parent = globalData.dane.tabelaItemow.GetChild(i).GetChild(0);
                         trans.localPosition = Vector3.zero;
                         trans.localScale = new Vector3(2, 2);
+                        PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                         Invoke("zniszcz", 0.16f);
                         break;
                     }
                 }
             }        
+            if (trans.parent == null)
+            {
+                Destroy(go);
+            }
         }
     }
     void zniszcz()

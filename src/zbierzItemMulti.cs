@@ -1,10 +1,11 @@
 /*
  * A networked version of the spinning pickup that removes itself across the network after ten
- * seconds. When a Player-tagged collider enters, this client takes ownership of the PhotonView if
- * it does not already own it, then adds the item to that player's inventory. The grids come from
- * the touching object's mainCharacterCtrlMulti, not from a shared global. The lookup order matches
- * the single-player pickup: the grid chosen by "klocek" in the tag, then tabelaItemowDolna, then a
- * new prefab in the first empty slot. Counts are saved in this device's PlayerPrefs.
+ * seconds. When this client's own Player-tagged character enters, this client takes ownership of
+ * the PhotonView if it does not already own it, then adds the item to that player's inventory. The
+ * grids come from the touching object's mainCharacterCtrlMulti, not from a shared global. The
+ * lookup order matches the single-player pickup: the grid chosen by "klocek" in the tag, then
+ * tabelaItemowDolna, then a new prefab in the first empty slot. Counts are saved in this device's
+ * PlayerPrefs.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,9 +27,10 @@ public class zbierzItemMulti : Photon.MonoBehaviour
     }
     void OnTriggerEnter(Collider coll)
     {
-        // Set on every trigger entry, before the Player check, and read only by dodajItem.
+        // Set on every trigger entry, before the Player check; only this client's own character
+        // collects, so another player's avatar leaves the pickup to that player's client.
         m = coll.GetComponent<mainCharacterCtrlMulti>();
-        if (coll.tag == "Player")
+        if (coll.tag == "Player" && m.photonView.isMine)
         {
             if (photonView.ownerId == PhotonNetwork.player.ID)
             {
@@ -98,8 +100,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                 return;
             }
         }
-        // Nothing matched, so the count starts at 1 and overwrites any value saved for this tag.
-        PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
+        // Nothing matched, so the item goes to the first empty slot and its count starts at 1,
+        // overwriting any value saved for this tag; with no empty slot the new icon is dropped
+        // and nothing is saved.
         GameObject go = Instantiate(Resources.Load("szescianyDoTabeli/" + this.transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
         Transform trans = go.transform;
         if (this.transform.tag.Contains("klocek"))
@@ -111,6 +114,7 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                     trans.parent = tabelaItemow2.GetChild(i).GetChild(0);
                     trans.localPosition = Vector3.zero;
                     trans.localScale = new Vector3(2, 2);
+                    PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                     // The 0.16 s delay keeps the object and its sound alive briefly before the
                     // networked destroy.
                     Invoke("zniszcz", 0.16f);
@@ -127,14 +131,23 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                     trans.parent = tabelaItemow.GetChild(i).GetChild(0);
                     trans.localPosition = Vector3.zero;
                     trans.localScale = new Vector3(2, 2);
+                    PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                     Invoke("zniszcz", 0.16f);
                     break;
                 }
             }
         }
+        if (trans.parent == null)
+        {
+            Destroy(go);
+        }
     }
     void zniszcz()
     {
-        PhotonNetwork.Destroy(this.gameObject);
+        // Only the owner may destroy across the network; its destroy removes every client's copy.
+        if (photonView.isMine)
+        {
+            PhotonNetwork.Destroy(this.gameObject);
+        }
     }
 }

@@ -187,6 +187,12 @@ public class BuildingTests : SceneTest
 		Assert.Equal("c_kamien_klocek", cele[0].GetChild(0).tag);
 		Assert.Equal("c_trawa_klocek", cele[1].GetChild(0).tag);
 		Assert.Equal(0, cele[2].childCount);
+		// a full table: no count, no stray item
+		foreach (Transform c in dane.tabelaItemow)
+			new GameObject("x").transform.SetParent(c.GetChild(0));
+		Zbierz("c_podloga1");
+		Assert.False(PlayerPrefs.HasKey("c_podloga1_count"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<loadDataItemu>(), l => l.tag == "c_podloga1");
 	}
 
 	[Fact]
@@ -275,13 +281,18 @@ public class BuildingTests : SceneTest
 	{
 		Load("Lvl1");
 		var gra = instalujDane.getInstance;
+		var pad = Pad;
 		Host.Click(Btn("inwentarzBtn"));
 		Host.Click(Btn("bronBtn"));
 		Assert.True(gra.tabelaWyboruBroni.activeSelf);
 		Assert.False(dane.tabelaItemow.gameObject.activeInHierarchy);
+		Assert.True(pad.activeSelf);
+		Host.Click(Btn("inwentarzBtn"));
 		Host.Click(Btn("sklepBtn"));
 		Assert.True(gra.tabelaSklepu.activeSelf);
 		Assert.False(gra.tabelaWyboruBroni.activeSelf);
+		Assert.True(pad.activeSelf);
+		Assert.False(dane.moznaPrzeciagac);
 	}
 
 	// the scene's switched-off generator, set up and switched on; returns where its objects stand

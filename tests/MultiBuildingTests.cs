@@ -200,6 +200,11 @@ public class MultiBuildingTests : SceneTest
 		PlayerPrefs.SetInt("c_krzeslo_obrot_count", 3);
 		var ola = PhotonHost.AddPlayer("Ola");
 		var k = Drop(ola, "c_krzeslo_obrot", new Vector3(3, 1, 6));
+		// Ola's avatar touches it first: it stays hers
+		PhotonHost.Instantiate(ola, Scenes.GraczMulti, new Vector3(3, 1, 6), Quaternion.identity);
+		Host.Frame();
+		Assert.False(k.photonView.isMine);
+		Assert.Equal(3, Count("c_krzeslo_obrot"));
 		m.transform.position = new Vector3(3, 1, 6);
 		Host.Frame();
 		Assert.True(k.photonView.isMine);
@@ -213,6 +218,14 @@ public class MultiBuildingTests : SceneTest
 		Assert.Equal("c_kamien_klocek", m.tabelaItemow2.GetChild(0).GetChild(0).GetChild(0).tag);
 		Host.Run(0.2f);
 		Assert.Empty(Object.FindObjectsOfType<zbierzItemMulti>());
+
+		// a full table: no count, no stray item
+		foreach (Transform c in m.tabelaItemow)
+			new GameObject("x").transform.SetParent(c.GetChild(0));
+		Drop(ola, "c_podloga1", new Vector3(3, 1, 6));
+		Host.Frame();
+		Assert.False(PlayerPrefs.HasKey("c_podloga1_count"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<loadDataItemu>(), l => l.tag == "c_podloga1");
 	}
 
 	// another player's collectible, as stworzMalyItem left it on that device

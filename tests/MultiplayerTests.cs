@@ -519,7 +519,10 @@ public class MultiplayerTests : SceneTest
 		PhotonHost.AddPlayer("Ola").customProperties["kolorFlagi"] = 1;
 		PhotonHost.AddPlayer("Ela").customProperties["kolorFlagi"] = 0;
 		var panele = m.canvas.GetComponent<wlaczLubWylaczTabeleBroni>();
+		Click("inwentarzBtn");
 		panele.wlaczLubWylaczListeGraczy();
+		Assert.True(m.touchpad.activeSelf);
+		Assert.False(globalData.dane.moznaPrzeciagac);
 		panele.wlaczLubWylaczListeGraczy();
 		panele.wlaczLubWylaczListeGraczy();
 		Host.Frame();
