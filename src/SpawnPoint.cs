@@ -139,7 +139,6 @@ public class spawnPoint : MonoBehaviour {
                 }
                 break;
             }
-            aktualnaIloscJednostek++;
         }
     }
 
@@ -213,6 +212,7 @@ public class spawnPoint : MonoBehaviour {
             var stworzonaJednostka = Instantiate(wszystkieJednostki[eWylosowanaJednostka], pozycjaDoStworzenia, Quaternion.identity);
             stworzonaJednostka.GetComponent<przeciwnikCtrl>().sp = this;
         }
+        aktualnaIloscJednostek++;
     }
 
     Vector3 posDoStworzenia() {

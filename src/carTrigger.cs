@@ -65,6 +65,10 @@ public class carTrigger : MonoBehaviour {
 
 	[PunRPC]
 	void hpMaszyna(byte type){
+		// A wreck is already breaking apart; later hits change nothing.
+		if (hpValue <= 0) {
+			return;
+		}
 		switch (type) {
 		case 0:
 			hpValue--;
@@ -124,6 +128,8 @@ public class carTrigger : MonoBehaviour {
 		m = PhotonView.Find(idOfCharacter).transform.GetComponent<mainCharacterCtrlMulti>();
 		if (!allow) {
 			inObj = true;
+			// The boarding character's own carSetup, not whoever last came or went by the trigger.
+			cs = m.GetComponent<carSetup> ();
 			if (m._rBody) {
 				if (cs) {
 					cs.mchcm.carIn.SetActive (true);
@@ -173,10 +179,10 @@ public class carTrigger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reapplies the boarded look to the stored character when the room is joined.
+	/// Reapplies the boarded look to the character aboard, if any, when the room is joined.
 	/// </summary>
 	void OnJoinedRoom(){
-		if (m != null) {
+		if (inObj && m != null) {
 			m.transform.SetParent(transform);
 			m.pasekEnergii.SetActive (false);
 			m.ren.gameObject.SetActive (false);

@@ -156,6 +156,7 @@ public class enemyCtrl : Photon.PunBehaviour {
                 // The coroutines are started by name because StopCoroutine with a string only
                 // stops coroutines started that way.
                 StopCoroutine("reachPos");
+                StopCoroutine("idzZaGraczem");
                 StartCoroutine("idzZaGraczem");
             }
         }

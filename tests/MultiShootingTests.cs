@@ -283,6 +283,17 @@ public class MultiShootingTests : SceneTest
 	}
 
 	[Fact]
+	public void Bot_Aggressive_Shot_ChasesMeIntoItsTrigger_StrikesOnce()
+	{
+		var m = Join();
+		m.transform.position = new Vector3(0, 1, -15);
+		Bot.pv.RPC("atakowany", PhotonTargets.AllBuffered);
+		Host.Run(4f);
+		Assert.InRange(m.hpWartosc, 91, 95);
+		Assert.Equal(1, Ile("krew"));
+	}
+
+	[Fact]
 	public void Bot_VeryAggressive_GoesHome_WhenThePlayersModelIsHidden_OrThePlayerIsDead()
 	{
 		var m = Join();

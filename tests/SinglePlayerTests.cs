@@ -459,13 +459,16 @@ public class SinglePlayerTests : SceneTest
 		Load("Lvl1");
 		var sp = GameObject.Find("spawnPoint").GetComponent<spawnPoint>();
 		sp.wyborJednostki = spawnPoint.rodzajJednostki.Czolgi;
-		sp.maxIloscJednostek = 5;
 		dane.maxIloscCzolgow = 1;
 
 		Host.Run(6.2f);
 
 		Assert.Single(Jednostki(sp));
 		Assert.Equal(1, dane.aktualnaIloscCzolgow);
+		// a tank of another point goes: this point, one of two, makes its second at 16 s
+		dane.aktualnaIloscCzolgow--;
+		Host.Run(10f);
+		Assert.Equal(2, Jednostki(sp).Length);
 	}
 
 	[Fact]

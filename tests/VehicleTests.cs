@@ -86,10 +86,20 @@ public class VehicleTests : SceneTest
 		Assert.Same(ct.pv, cs.pvOfCar);
 		Assert.True(m.carIn.activeSelf);
 
+		var przy = m.transform.position;
 		m.transform.position = new Vector3(0, 1, -10);
 		Host.Frame();
 		Assert.Empty(ct.allColl);
 		Assert.False(m.carIn.activeSelf);
+
+		// Ola comes, then I; she goes and I board: her button stays hidden
+		var ola = PhotonHost.Instantiate(PhotonHost.AddPlayer("Ola"), Scenes.GraczMulti, przy, Quaternion.identity).GetComponent<mainCharacterCtrlMulti>();
+		Host.Frame();
+		m.transform.position = przy;
+		ola.transform.position = new Vector3(0, 1, -10);
+		Host.Frame();
+		Press(m.carIn);
+		Assert.False(ola.carIn.activeSelf);
 	}
 
 	[Fact]
@@ -321,6 +331,8 @@ public class VehicleTests : SceneTest
 
 		ct.pv.RPC("hpMaszyna", PhotonTargets.AllBuffered, (byte)0);
 		Host.Frame();
+		ct.pv.RPC("hpMaszyna", PhotonTargets.AllBuffered, (byte)0);
+		Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "effectExplosion(Clone)");
 		Assert.False(m.carIn.activeSelf);
 		Assert.Null(go.GetComponent<CharacterController>());
 		Assert.All(parts, p => Assert.Equal("Untagged", p.tag));
