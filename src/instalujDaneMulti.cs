@@ -159,7 +159,7 @@ public class instalujDaneMulti : MonoBehaviour
 
     /// <summary>
     /// Sends the local weapon name and, on other clients, turns on the matching child under
-    /// wszystkieBronieGracza. The name has to match a child's name exactly, or Find returns null.
+    /// wszystkieBronieGracza. A name that matches no child ("dlon", bare hands) leaves all off.
     /// </summary>
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
@@ -177,8 +177,11 @@ public class instalujDaneMulti : MonoBehaviour
                 item.gameObject.SetActive(false);
             }
 
-            GameObject bron = wszystkieBronieGracza.Find(nazwaWybranejBroni).gameObject;
-            bron.SetActive(true);
+            Transform bron = wszystkieBronieGracza.Find(nazwaWybranejBroni);
+            if (bron != null)
+            {
+                bron.gameObject.SetActive(true);
+            }
         }
     }
 

@@ -368,6 +368,10 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour
     void wlaczEfekt()
     {
         Transform bron = wszystkieBronie.Find(gameCtrl.nazwaWybranejBroni);
+        if (bron == null)
+        {
+            return;
+        }
         ps = bron.GetChild(0).GetComponent<ParticleSystem>();
         ps.Stop();
         ps.Play();
@@ -376,9 +380,9 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour
     #region dzialaniawgrze
 
     [PunRPC]
-    private void dostalZGranata()
+    private void dostalZGranata(PhotonMessageInfo info)
     {
-        graczDostalOdInnegoGracza(0);
+        graczDostalOdInnegoGracza(info.sender.ID);
     }
 
     [PunRPC]
@@ -526,9 +530,9 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour
     [PunRPC]
     private void zniszczColl(int idOfPlayer)
     {
-        if (bc)
+        if (bc && idOfPlayer == PhotonNetwork.player.ID)
         {
-            //aktualizuj staty.		
+            //aktualizuj staty (raz: tylko u zabójcy).		
             pv.RPC("aktualnijStats", PhotonPlayer.Find(idOfPlayer));
         }
 

@@ -215,7 +215,8 @@ public class MultiplayerTests : SceneTest
 	public void HitByPlayer_DeadInFreeForAll_PointToTheKillersName()
 	{
 		var m = Join("2");
-		var ola = Other("Ola", 1).photonView.owner;
+		var o = Other("Ola", 1);
+		var ola = o.photonView.owner;
 		// Ola's own device added her score
 		SetRoom("Ola_name", 0);
 
@@ -226,6 +227,11 @@ public class MultiplayerTests : SceneTest
 		Assert.Equal("Untagged", m.tag);
 		Assert.Equal("Ola", Child(m.plusOne.transform, 1).text);
 		Assert.Equal("PLAYER:", Child(m.plusOne.transform, 2).text);
+
+		// a grenade's point goes to its thrower, who sent the hit: this device
+		o.hpWartosc = 1;
+		o.photonView.RPC("dostalZGranata", ola);
+		Assert.Equal(1, Room["Ala_name"]);
 	}
 
 	[Fact]
@@ -271,6 +277,10 @@ public class MultiplayerTests : SceneTest
 		Kill(Other("Ela", 0), PhotonNetwork.player.ID);
 		Assert.Equal(4, PlayerPrefs.GetInt("lvlOfPlayer"));
 		Assert.Equal(0, PlayerPrefs.GetInt("exp"));
+		Assert.Equal(2, PlayerPrefs.GetInt("killedEnemies"));
+
+		// another player's kill: only the killer's device sends the reward, not this one
+		Kill(Other("Ola", 1), Other("Iza", 0).photonView.ownerId);
 		Assert.Equal(2, PlayerPrefs.GetInt("killedEnemies"));
 	}
 
@@ -430,6 +440,12 @@ public class MultiplayerTests : SceneTest
 		Transform bronie = o.wszystkieBronie;
 		Assert.Equal(new[] { "pistolet" }, bronie.Cast<Transform>().Where(b => b.gameObject.activeSelf).Select(b => b.name).ToArray());
 		Assert.True(bronie.Find("pistolet").GetChild(0).GetComponent<ParticleSystem>().isPlaying);
+
+		// bare hands right after the shot: no weapon shown, nothing fails
+		m.gameCtrl.ustawBron("dlon");
+		PhotonHost.Sync(m.photonView, o.photonView);
+		Assert.Empty(Host.Errors);
+		Assert.DoesNotContain(bronie.Cast<Transform>(), b => b.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stands in for Photon PUN's PhotonView, Photon.MonoBehaviour/PunBehaviour, PhotonStream, PhotonMessageInfo and its Hashtable.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
@@ -65,7 +66,8 @@ public class PhotonView : Photon.MonoBehaviour
 	}
 
 	// there is one copy of the object for every client, so the call runs on it at once whatever the target;
-	// an exception in the method is reported (Host.Errors) as a remote call's would be, not thrown to the caller
+	// an exception in the method is reported (Host.Errors) as a remote call's would be, not thrown to the caller;
+	// a method with a last PhotonMessageInfo parameter gets one, sent by the local player
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) { Run(methodName, parameters); }
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters) { Run(methodName, parameters); }
 
@@ -76,15 +78,23 @@ public class PhotonView : Photon.MonoBehaviour
 		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
 			for (var t = mb.GetType(); t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == methodName && m.IsDefined(typeof(PunRPC), true) && m.GetParameters().Length == parameters.Length && m.GetBaseDefinition().DeclaringType == t)
+					if (m.Name == methodName && m.IsDefined(typeof(PunRPC), true) && m.GetBaseDefinition().DeclaringType == t
+						&& (m.GetParameters().Length == parameters.Length || WithInfo(m, parameters)))
 					{
 						var target = mb;
 						var method = m;
-						Host.Guard(() => Call(method, target, parameters));
+						var args = WithInfo(m, parameters) ? parameters.Append(new PhotonMessageInfo { photonView = this, sender = PhotonNetwork.player }).ToArray() : parameters;
+						Host.Guard(() => Call(method, target, args));
 						found = true;
 					}
 		if (!found)
 			Debug.LogError("PhotonView.RPC: no method " + methodName + " with " + parameters.Length + " parameters on " + gameObject.name);
+	}
+
+	static bool WithInfo(MethodInfo m, object[] parameters)
+	{
+		var p = m.GetParameters();
+		return p.Length == parameters.Length + 1 && p[parameters.Length].ParameterType == typeof(PhotonMessageInfo);
 	}
 
 	internal static void Call(MethodInfo m, object target, object[] args)
@@ -116,4 +126,5 @@ public class PhotonStream
 public class PhotonMessageInfo
 {
 	public PhotonView photonView;
+	public PhotonPlayer sender;
 }
