@@ -91,7 +91,6 @@ public class zbierzItem : MonoBehaviour {
                         trans.parent = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
                         trans.localPosition = Vector3.zero;
                         trans.localScale = new Vector3(2, 2);
-                        PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                         Invoke("zniszcz", 0.16f);
                         break;
                     }
@@ -106,7 +105,6 @@ public class zbierzItem : MonoBehaviour {
                         trans.parent = globalData.dane.tabelaItemow.GetChild(i).GetChild(0);
                         trans.localPosition = Vector3.zero;
                         trans.localScale = new Vector3(2, 2);
-                        PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                         Invoke("zniszcz", 0.16f);
                         break;
                     }
@@ -115,6 +113,10 @@ public class zbierzItem : MonoBehaviour {
             if (trans.parent == null)
             {
                 Destroy(go);
+            }
+            else
+            {
+                PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
             }
         }
     }

@@ -114,7 +114,6 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                     trans.parent = tabelaItemow2.GetChild(i).GetChild(0);
                     trans.localPosition = Vector3.zero;
                     trans.localScale = new Vector3(2, 2);
-                    PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                     // The 0.16 s delay keeps the object and its sound alive briefly before the
                     // networked destroy.
                     Invoke("zniszcz", 0.16f);
@@ -131,7 +130,6 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                     trans.parent = tabelaItemow.GetChild(i).GetChild(0);
                     trans.localPosition = Vector3.zero;
                     trans.localScale = new Vector3(2, 2);
-                    PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
                     Invoke("zniszcz", 0.16f);
                     break;
                 }
@@ -140,6 +138,10 @@ public class zbierzItemMulti : Photon.MonoBehaviour
         if (trans.parent == null)
         {
             Destroy(go);
+        }
+        else
+        {
+            PlayerPrefs.SetInt(this.transform.tag + "_count", 1);
         }
     }
     void zniszcz()
