@@ -170,10 +170,9 @@ public class strzelajZbroni : MonoBehaviour
 			}
 			globalData.dane.animatorGlownejPostaci.SetBool("strzela", false);
 		}
-		AnimatorStateInfo currentAnimatorStateInfo = globalData.dane.animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0);
 		// While rzut_anim is still playing the guard stays set, so a new throw cannot start during
 		// the throw animation.
-		if (!currentAnimatorStateInfo.IsName("rzut_anim"))
+		if (!globalData.dane.animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0).IsName("rzut_anim"))
 		{
 			juzMogeStrzelac = false;
 		}
@@ -398,19 +397,19 @@ public class strzelajZbroni : MonoBehaviour
 		if (hit.collider != null && hit.collider.tag == "enemy")
 		{
 			Object.Instantiate(Resources.Load<GameObject>("BloodSprayEffect"), hit.point, Quaternion.identity);
-			SharkCharacter component = hit.collider.GetComponent<SharkCharacter>();
-			component.Hit();
+			SharkCharacter rekin = hit.collider.GetComponent<SharkCharacter>();
+			rekin.Hit();
 			// Integer Random.Range excludes the upper bound: 5 to 9 damage per hit.
-			component.hp -= Random.Range(5, 10);
-			if (component.hp <= 0)
+			rekin.hp -= Random.Range(5, 10);
+			if (rekin.hp <= 0)
 			{
-				component.Death();
+				rekin.Death();
 				// 5 to 14 experience on a kill.
-				int num = Random.Range(5, 15);
-				PlayerPrefs.SetInt("expGained", PlayerPrefs.GetInt("expGained") + num);
+				int expEarned = Random.Range(5, 15);
+				PlayerPrefs.SetInt("expGained", PlayerPrefs.GetInt("expGained") + expEarned);
 				// The level-up is checked against the stored exp before this kill is added: at 100
-				// or more the level rises and exp resets to 0 without adding num; below 100, num
-				// is added.
+				// or more the level rises and exp resets to 0 without adding expEarned; below 100,
+				// expEarned is added.
 				if (PlayerPrefs.GetInt("exp") >= 100)
 				{
 					PlayerPrefs.SetInt("lvlOfPlayer", PlayerPrefs.GetInt("lvlOfPlayer") + 1);
@@ -418,7 +417,7 @@ public class strzelajZbroni : MonoBehaviour
 				}
 				else
 				{
-					PlayerPrefs.SetInt("exp", PlayerPrefs.GetInt("exp") + num);
+					PlayerPrefs.SetInt("exp", PlayerPrefs.GetInt("exp") + expEarned);
 				}
 				PlayerPrefs.SetInt("killedEnemies", PlayerPrefs.GetInt("killedEnemies") + 1);
 				globalData.dane.funkcjaPoziomow.dodajPunkt();
@@ -434,25 +433,25 @@ public class strzelajZbroni : MonoBehaviour
 
 	private void strzelil()
 	{
-		RaycastHit hitInfo = default(RaycastHit);
-		float maxDistance = float.PositiveInfinity;
+		RaycastHit hit;
+		float dlKoncowa = float.PositiveInfinity;
 		if (bronTrzymanaWrece)
 		{
 			// Melee weapons reach only 2 units; guns cast an unlimited ray.
-			maxDistance = 2f;
+			dlKoncowa = 2f;
 		}
-		Physics.Raycast(pktWystrzalu.position, pktWystrzalu.TransformDirection(Vector3.forward), out hitInfo, maxDistance);
-		if (hitInfo.collider != null && hitInfo.collider.tag == "przeciwnik")
+		Physics.Raycast(pktWystrzalu.position, pktWystrzalu.TransformDirection(Vector3.forward), out hit, dlKoncowa);
+		if (hit.collider != null && hit.collider.tag == "przeciwnik")
 		{
-			przeciwnikCtrl component = hitInfo.collider.GetComponent<przeciwnikCtrl>();
+			przeciwnikCtrl przeciwnik = hit.collider.GetComponent<przeciwnikCtrl>();
 			// The third argument is true only for miotacz.
 			if (globalData.dane.nazwaAktualnejBroni == "miotacz")
 			{
-				component.dostalZBroni(hitInfo.point, bronTrzymanaWrece, true, hitInfo.collider.gameObject);
+				przeciwnik.dostalZBroni(hit.point, bronTrzymanaWrece, true, hit.collider.gameObject);
 			}
 			else
 			{
-				component.dostalZBroni(hitInfo.point, bronTrzymanaWrece, false, hitInfo.collider.gameObject);
+				przeciwnik.dostalZBroni(hit.point, bronTrzymanaWrece, false, hit.collider.gameObject);
 			}
 		}
 	}
@@ -463,26 +462,26 @@ public class strzelajZbroni : MonoBehaviour
 	/// </summary>
 	private void aktualnijAmmo(string bron)
 	{
-		int @int = PlayerPrefs.GetInt("ammo" + bron + "_m");
-		PlayerPrefs.SetInt("ammo" + bron + "_m", --@int);
-		globalData.dane.ammoCount.text = @int.ToString();
+		int ammoM = PlayerPrefs.GetInt("ammo" + bron + "_m");
+		PlayerPrefs.SetInt("ammo" + bron + "_m", --ammoM);
+		globalData.dane.ammoCount.text = ammoM.ToString();
 	}
 
 	private void aktualnijAmmoBroni(string bron)
 	{
-		int @int = PlayerPrefs.GetInt("ammo" + bron + "_m");
+		int ammoM = PlayerPrefs.GetInt("ammo" + bron + "_m");
 		if (bron == "Minigun")
 		{
 			// The minigun spends 2 to 9 rounds per shot, e.g. 50 minus 7 leaves 43 with
 			// "43/reserve" shown.
-			@int -= Random.Range(2, 10);
+			ammoM -= Random.Range(2, 10);
 		}
 		else
 		{
-			@int--;
+			ammoM--;
 		}
-		PlayerPrefs.SetInt("ammo" + bron + "_m", @int);
-		globalData.dane.ammoCount.text = @int + "/" + PlayerPrefs.GetInt("ammo" + bron + "_k");
+		PlayerPrefs.SetInt("ammo" + bron + "_m", ammoM);
+		globalData.dane.ammoCount.text = ammoM + "/" + PlayerPrefs.GetInt("ammo" + bron + "_k");
 	}
 
 	/// <summary>
@@ -493,12 +492,12 @@ public class strzelajZbroni : MonoBehaviour
 	private void przeladujAmmo(string bron, int ileDodac)
 	{
 		globalData.dane.gameCtrl.wlaczDzwiek(13);
-		int @int = PlayerPrefs.GetInt("ammo" + bron + "_k");
-		ileDodac = (int)Mathf.Min(ileDodac, @int);
-		@int -= ileDodac;
-		PlayerPrefs.SetInt("ammo" + bron + "_k", @int);
+		int ammoK = PlayerPrefs.GetInt("ammo" + bron + "_k");
+		ileDodac = (int)Mathf.Min(ileDodac, ammoK);
+		ammoK -= ileDodac;
+		PlayerPrefs.SetInt("ammo" + bron + "_k", ammoK);
 		PlayerPrefs.SetInt("ammo" + bron + "_m", ileDodac);
-		int int2 = PlayerPrefs.GetInt("ammo" + bron + "_m");
-		globalData.dane.ammoCount.text = int2 + "/" + @int;
+		int ammoM = PlayerPrefs.GetInt("ammo" + bron + "_m");
+		globalData.dane.ammoCount.text = ammoM + "/" + ammoK;
 	}
 }
