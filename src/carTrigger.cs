@@ -117,7 +117,7 @@ public class carTrigger : MonoBehaviour {
 				transform.gameObject.AddComponent<zniszcz> ().czasDoZniszczenia = 0.5f;
 				transform.GetComponent<zniszcz> ().multi = true;
 			}
-			GameObject exploClone = (GameObject)Instantiate (Resources.Load("effectExplosion"), transform.position, Quaternion.identity);
+			Instantiate (Resources.Load("effectExplosion"), transform.position, Quaternion.identity);
 		}
 	}
 

@@ -99,7 +99,7 @@ public class enemyCtrl : Photon.PunBehaviour {
         mainCharacterCtrlMulti mchctrl = player.GetComponent<mainCharacterCtrlMulti>();
         // Waits until the agent holds a path so that remainingDistance in the loop below refers to
         // the new destination.
-        yield return new WaitUntil(()=> {bool x = true; return nma.hasPath == x; });
+        yield return new WaitUntil(() => nma.hasPath);
         while (nma.remainingDistance > nma.stoppingDistance)
         {
             // If the player's ren object is inactive in the hierarchy, the bot heads back to
@@ -252,7 +252,7 @@ public class enemyCtrl : Photon.PunBehaviour {
         // The first delay gives the agent time to start moving, so the zero-velocity check below
         // does not pass before it leaves.
         yield return new WaitForSeconds(0.5f);
-        yield return new WaitUntil(()=> {bool x = true; return nma.hasPath == x; });
+        yield return new WaitUntil(() => nma.hasPath);
         // Returns once the agent has come to rest, then switches the run animation off.
         yield return new WaitUntil(() => {return nma.velocity.sqrMagnitude == 0f; });
         

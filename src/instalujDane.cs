@@ -181,10 +181,7 @@ public class instalujDane : MonoBehaviour {
             PlayerPrefs.SetInt("lvl", 1);
             foreach (GameObject x in itemy)
             {
-                // FindIndex returns the first position holding this same prefab reference, so the
-                // key is the prefab's name.
-                int i = itemy.FindIndex(y => y == x);
-                PlayerPrefs.SetInt(itemy[i].name + "_count", 500);
+                PlayerPrefs.SetInt(x.name + "_count", 500);
             }
             PlayerPrefs.SetInt("firstRun", 1);
         }

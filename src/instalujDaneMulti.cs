@@ -105,11 +105,7 @@ public class instalujDaneMulti : MonoBehaviour
         {
             foreach (var x in itemy)
             {
-                // The index search finds the same element as x, unless a prefab appears twice in
-                // the list.
-                int znajdzIndex = itemy.FindIndex(y => y == x);
-
-                PlayerPrefs.SetInt(itemy[znajdzIndex].name + "_count", 500);
+                PlayerPrefs.SetInt(x.name + "_count", 500);
             }
 
             PlayerPrefs.SetInt("firstRun", 1);

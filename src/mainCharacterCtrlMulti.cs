@@ -438,15 +438,15 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour
                     if (prawaReka.GetChild(0).gameObject.activeInHierarchy && prawaReka.GetChild(1).gameObject.activeInHierarchy)
                     {
                         //upuść dwie flagi
-                        GameObject e = PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
 
-                        GameObject r = PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 10, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 10, Quaternion.identity, 0);
 
                     }
                     else if (prawaReka.GetChild(0).gameObject.activeInHierarchy)
                     {
                         //upusc tylko czerwoną
-                        GameObject e = PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
                     }
 
                 }
@@ -455,15 +455,15 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour
                     if (prawaReka.GetChild(0).gameObject.activeInHierarchy && prawaReka.GetChild(1).gameObject.activeInHierarchy)
                     {
                         //upuść dwie flagi
-                        GameObject e = PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_czerwona", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
 
-                        GameObject r = PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 10, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 10, Quaternion.identity, 0);
 
                     }
                     else if (prawaReka.GetChild(1).gameObject.activeInHierarchy)
                     {
                         //upusc tylko niebieską
-                        GameObject r = PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate("flaga_niebieska", transform.position + Vector3.forward * 5, Quaternion.identity, 0);
                     }
                 }
 

@@ -255,38 +255,38 @@ public class strzelajZbroniMulti : MonoBehaviour {
 		utworzonaBron = null;
 		if (gameCtrl.nazwaWybranejBroni == "noz") {
 			if (PlayerPrefs.GetInt ("ammoNoz_m") > 0) {
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/noz", pktUtworzeniaBroni.position, Quaternion.identity, 0);
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/noz", pktUtworzeniaBroni.position, Quaternion.identity, 0);
 				utworzonaBron.transform.rotation = this.pktUtworzeniaBroni.rotation; //ustawianie tylko po to, aby podkladka broni, miala w czym byc ustawio 
 				aktualnijAmmo ("Noz");
 			}
 		} else if (gameCtrl.nazwaWybranejBroni == "granat") {
 			if (PlayerPrefs.GetInt ("ammoGranat_m") > 0) {
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/granat", pktUtworzeniaBroni.position, Quaternion.identity, 0);
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/granat", pktUtworzeniaBroni.position, Quaternion.identity, 0);
 				aktualnijAmmo ("Granat");
 				utworzonaBron.GetComponent<obiektRzucany>().multi = true;
 			}
 		} else if (gameCtrl.nazwaWybranejBroni == "koktajl") {
 			if (PlayerPrefs.GetInt ("ammoKoktajl_m") > 0) {
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/koktajl", pktUtworzeniaBroni.position, Quaternion.identity, 0);
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/koktajl", pktUtworzeniaBroni.position, Quaternion.identity, 0);
 				aktualnijAmmo ("Koktajl");
 				utworzonaBron.GetComponent<obiektRzucany>().multi = true;
 			}
 		} else if (gameCtrl.nazwaWybranejBroni == "trucizna") {
 			if (PlayerPrefs.GetInt ("ammoTrucizna_m") > 0) {
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/trucizna", pktUtworzeniaBroni.position, Quaternion.identity, 0);
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/trucizna", pktUtworzeniaBroni.position, Quaternion.identity, 0);
 				aktualnijAmmo ("Trucizna");
 				utworzonaBron.GetComponent<obiektRzucany>().multi = true;
 			}
 		}else if (gameCtrl.nazwaWybranejBroni == "c4") {
 			if (PlayerPrefs.GetInt ("ammoC4_m") > 0) {
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/c4", pktUtworzeniaBroni.position, Quaternion.identity, 0);
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/c4", pktUtworzeniaBroni.position, Quaternion.identity, 0);
 				aktualnijAmmo ("C4");
 				utworzonaBron.GetComponent<obiektRzucany>().multi = true;
 			}
 		}else if (gameCtrl.nazwaWybranejBroni == "bazooka") {
 			if (PlayerPrefs.GetInt ("ammoBazooka_m") > 0) {
 				gameCtrl.wlaczDzwiek(10);
-				utworzonaBron = (GameObject)PhotonNetwork.Instantiate("bronie/nabojBazooki", pktUtworzeniaRakiety.position, Quaternion.identity, 0); 
+				utworzonaBron = PhotonNetwork.Instantiate("bronie/nabojBazooki", pktUtworzeniaRakiety.position, Quaternion.identity, 0); 
 				utworzonaBron.transform.rotation = this.pktUtworzeniaBroni.rotation; //ustawianie tylko po to, aby podkladka broni, miala w czym byc ustawio 
 				RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody> ();
 				RButworzonejBroni.AddForce (pktUtworzeniaBroni.transform.TransformDirection (Vector3.forward) * 6000);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,8 +10,6 @@ public class zapiszDane : MonoBehaviour {
 	string rS;
 
     GameObject[] gos;
-
-    static Dictionary<string, int> fc;
 
     // Use this for initialization
     void Start()
