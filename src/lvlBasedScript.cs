@@ -23,7 +23,7 @@ public class lvlBasedScript : MonoBehaviour {
 	void Start () {
         for (int i = 0; i< transform.childCount; i++)
         {
-            int am = 0;
+            spawnPoint.rodzajJednostki wybor = spawnPoint.rodzajJednostki.MCSkins1;
             sp = transform.GetChild(i).GetComponent<spawnPoint>();
             // GetInt returns 0 when "lvl" is not saved, and the value must be a valid index into
             // enemiesOnLevels; every child must carry a spawnPoint.
@@ -31,43 +31,41 @@ public class lvlBasedScript : MonoBehaviour {
             {
                 case enemies.MC_Skins:
                     // Random.Range(0, 4) gives 0 to 3, so each spawn point draws its own type from
-                    // the first four values; Pokemony draws from 9 to 12.
-                    am = Random.Range(0, 4);
+                    // MCSkins1 to MCSkins4; Pokemony draws from Pokemon1 to Pokemon4 (9 to 12).
+                    wybor = (spawnPoint.rodzajJednostki)Random.Range(0, 4);
                     break;
                 case enemies.Pokemony:
-                    am = Random.Range(9, 13);
+                    wybor = (spawnPoint.rodzajJednostki)Random.Range(9, 13);
                     break;
                 case enemies.Wyrzutnie_rakiet:
-                    am = 8;
+                    wybor = spawnPoint.rodzajJednostki.WyrzutnieRakiet;
                     break;
                 case enemies.Bombowce:
-                    am = 7;
+                    wybor = spawnPoint.rodzajJednostki.Bombowce;
                     break;
                 case enemies.Helikoptery:
-                    am = 6;
+                    wybor = spawnPoint.rodzajJednostki.Helikoptery;
                     break;
                 case enemies.Czolgi:
-                    am = 5;
+                    wybor = spawnPoint.rodzajJednostki.Czolgi;
                     break;               
             }
-            // am is cast straight to spawnPoint.rodzajJednostki, so these numbers are that enum's
-            // underlying values.
-            sp.wyborJednostki = (spawnPoint.rodzajJednostki)am;
+            sp.wyborJednostki = wybor;
         }
         if(lvlBased)
         {
             // The five extra slots go out in child order and wrap around; with three children the
             // counts rise by 2, 2 and 1.
             int suma = 5;
-            int one = 0;
-            while (one < suma)
+            int dodane = 0;
+            while (dodane < suma)
             {
                 for (int i = 0; i < transform.childCount; i++)
                 {
                     sp = transform.GetChild(i).GetComponent<spawnPoint>();
                     sp.maxIloscJednostek++;
-                    one++;
-                    if (one == suma)
+                    dodane++;
+                    if (dodane == suma)
                         break;
                 }
             }
