@@ -144,8 +144,8 @@ public class carTrigger : MonoBehaviour {
 			m.pasekEnergii.SetActive (false);
 			m.ren.gameObject.SetActive (false);
 			if (transform.GetComponent<airplaneCtrl> ()) {
-				airplaneCtrl aplhg = transform.GetComponent<airplaneCtrl> ();
-				if (aplhg.smiglo) {
+				airplaneCtrl samolot = transform.GetComponent<airplaneCtrl> ();
+				if (samolot.smiglo) {
 					transform.GetChild (2).GetComponent<Animator> ().enabled = true;
 				}
 			}
@@ -161,8 +161,8 @@ public class carTrigger : MonoBehaviour {
 				m.GetComponent<BoxCollider> ().enabled = true;
 			}
 			if (transform.GetComponent<airplaneCtrl> ()) {
-				airplaneCtrl aplhg = transform.GetComponent<airplaneCtrl> ();
-				if (aplhg.smiglo) {
+				airplaneCtrl samolot = transform.GetComponent<airplaneCtrl> ();
+				if (samolot.smiglo) {
 					transform.GetChild (2).GetComponent<Animator> ().enabled = false;
 				}
 			}

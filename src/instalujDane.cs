@@ -191,10 +191,10 @@ public class instalujDane : MonoBehaviour {
             // Only items with a saved count key are placed in a table.
             if(PlayerPrefs.HasKey(itemy[i].name + "_count") == true)
             {
-                var cl = Instantiate(itemy[i], Vector3.zero, Quaternion.identity);
+                var tempItem = Instantiate(itemy[i], Vector3.zero, Quaternion.identity);
                 // Items whose tag contains "klocek" go to tabelaItemow2, all others to
                 // tabelaItemow1.
-                if (cl.tag.Contains("klocek"))
+                if (tempItem.tag.Contains("klocek"))
                 {
                     for (int j = 0; j < tabelaItemow2.childCount; j++)
                     {
@@ -202,9 +202,9 @@ public class instalujDane : MonoBehaviour {
                         // it has no children; the item goes into the first free one.
                         if(tabelaItemow2.GetChild(j).GetChild(0).childCount == 0)
                         {
-                            cl.transform.SetParent(tabelaItemow2.GetChild(j).GetChild(0));
-                            cl.transform.localPosition = Vector3.zero;
-                            cl.transform.localScale = new Vector3(2, 2);
+                            tempItem.transform.SetParent(tabelaItemow2.GetChild(j).GetChild(0));
+                            tempItem.transform.localPosition = Vector3.zero;
+                            tempItem.transform.localScale = new Vector3(2, 2);
                             break;
                         }
                     }
@@ -215,9 +215,9 @@ public class instalujDane : MonoBehaviour {
                     {
                         if (tabelaItemow1.GetChild(j).GetChild(0).childCount == 0)
                         {
-                            cl.transform.SetParent(tabelaItemow1.GetChild(j).GetChild(0));
-                            cl.transform.localPosition = Vector3.zero;
-                            cl.transform.localScale = new Vector3(2, 2);
+                            tempItem.transform.SetParent(tabelaItemow1.GetChild(j).GetChild(0));
+                            tempItem.transform.localPosition = Vector3.zero;
+                            tempItem.transform.localScale = new Vector3(2, 2);
                             break;
                         }
                     }
@@ -363,13 +363,13 @@ public class instalujDane : MonoBehaviour {
         }
         // bron must match a child name of wszystkieBronieGracza; Find returns null otherwise and
         // reading gameObject throws.
-        var cp = wszystkieBronieGracza.Find(bron).gameObject;
-        cp.SetActive(true);
-        if (cp.transform.childCount != 0)
+        var wybranaBron = wszystkieBronieGracza.Find(bron).gameObject;
+        wybranaBron.SetActive(true);
+        if (wybranaBron.transform.childCount != 0)
         {
             // The weapon's first child is taken as its particle effect; a weapon with no children
             // leaves efektBroni null.
-            dane.efektBroni = cp.transform.GetChild(0).GetComponent<ParticleSystem>();
+            dane.efektBroni = wybranaBron.transform.GetChild(0).GetComponent<ParticleSystem>();
         }
         else
         {

@@ -306,14 +306,14 @@ public class instalujDaneMulti : MonoBehaviour
 
         // Any name other than "dlon" must exist as a child, including names with no HUD branch.
         // Otherwise Find returns null and this line throws.
-        GameObject broniaToBeModified = wszystkieBronieGracza.Find(bron).gameObject;
-        broniaToBeModified.SetActive(true);
+        GameObject wybranaBron = wszystkieBronieGracza.Find(bron).gameObject;
+        wybranaBron.SetActive(true);
 
         // The first child of a weapon is treated as its particle effect. A weapon with no children
         // clears the effect.
-        if (broniaToBeModified.transform.childCount != 0)
+        if (wybranaBron.transform.childCount != 0)
         {
-            globalData.dane.efektBroni = broniaToBeModified.transform.GetChild(0).GetComponent<ParticleSystem>();
+            globalData.dane.efektBroni = wybranaBron.transform.GetChild(0).GetComponent<ParticleSystem>();
         }
         else
         {

@@ -74,8 +74,8 @@ public class rozpocznijGre : MonoBehaviour {
     }
 
     public void singlePlayer() {
-        for (int i = 0; i < selectMission.getInstnace.transform.childCount; i++) {
-            if (selectMission.getInstnace.transform.GetChild(i).GetComponent<Toggle>().isOn) {
+        for (int i = 0; i < selectMission.getInstance.transform.childCount; i++) {
+            if (selectMission.getInstance.transform.GetChild(i).GetComponent<Toggle>().isOn) {
                 PlayerPrefs.SetInt("cLvl", i);
                 break;
             }

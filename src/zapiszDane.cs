@@ -7,7 +7,7 @@ public class zapiszDane : MonoBehaviour {
 
 	float x, y, z;
 
-	string rS;
+	string tagSzescianu;
 
     GameObject[] gos;
 
@@ -85,10 +85,10 @@ public class zapiszDane : MonoBehaviour {
 
         for (int i = 0; i < count; i++)
         {
-            rS = PlayerPrefs.GetString("szescianNr" + i);
+            tagSzescianu = PlayerPrefs.GetString("szescianNr" + i);
 
             // Only listed tags are rebuilt; an unknown tag leaves its entry skipped without error.
-            switch (rS)
+            switch (tagSzescianu)
             {
                 case "c_trawa_klocek":
                     zaladujDanySzescian("c_trawa_klocek", i);

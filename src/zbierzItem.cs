@@ -36,9 +36,9 @@ public class zbierzItem : MonoBehaviour {
                     {
                         // PlayerPrefs.GetInt gives 0 for a missing key, so a saved count of 3
                         // becomes 4 and an unsaved one becomes 1.
-                        int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                        t.GetChild(0).GetChild(1).GetComponent<Text>().text = m.ToString();
-                        PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                        int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                        t.GetChild(0).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                        PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                         // Destruction waits 0.16 s so the object playing the sound stays alive
                         // briefly; return ends the search at the first match.
                         Invoke("zniszcz", 0.16f);
@@ -53,9 +53,9 @@ public class zbierzItem : MonoBehaviour {
                     Transform t = globalData.dane.tabelaItemow.GetChild(i).GetChild(0);
                     if (t.childCount > 0 && t.GetChild(0).tag == this.transform.tag)
                     {
-                        int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                        t.GetChild(0).GetChild(1).GetComponent<Text>().text = m.ToString();
-                        PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                        int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                        t.GetChild(0).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                        PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                         Invoke("zniszcz", 0.16f);
                         return;
                     }
@@ -68,9 +68,9 @@ public class zbierzItem : MonoBehaviour {
                 // holder needs two children to match.
                 if (t.childCount > 1 && t.GetChild(1).tag == this.transform.tag)
                 {
-                    int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                    t.GetChild(1).GetChild(1).GetComponent<Text>().text = m.ToString();
-                    PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                    int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                    t.GetChild(1).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                    PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                     Invoke("zniszcz", 0.16f);
                     return;
                 }

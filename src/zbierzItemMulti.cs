@@ -61,11 +61,10 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                 Transform t = tabelaItemow2.GetChild(i).GetChild(0);
                 if (t.childCount > 0 && t.GetChild(0).tag == this.transform.tag)
                 {
-                    // The local int m hides the field m in this block, so the field is read only
-                    // at the top of the method; a saved count of 2 becomes 3.
-                    int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                    t.GetChild(0).GetChild(1).GetComponent<Text>().text = m.ToString();
-                    PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                    // A saved count of 2 becomes 3.
+                    int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                    t.GetChild(0).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                    PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                     Invoke("zniszcz", 0.16f);
                     return;
                 }
@@ -78,9 +77,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour
                 Transform t = tabelaItemow.GetChild(i).GetChild(0);
                 if (t.childCount > 0 && t.GetChild(0).tag == this.transform.tag)
                 {
-                    int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                    t.GetChild(0).GetChild(1).GetComponent<Text>().text = m.ToString();
-                    PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                    int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                    t.GetChild(0).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                    PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                     Invoke("zniszcz", 0.16f);
                     return;
                 }
@@ -93,9 +92,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour
             // children.
             if (t.childCount > 1 && t.GetChild(1).tag == this.transform.tag)
             {
-                int m = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
-                t.GetChild(1).GetChild(1).GetComponent<Text>().text = m.ToString();
-                PlayerPrefs.SetInt(this.transform.tag + "_count", m);
+                int liczba = PlayerPrefs.GetInt(this.transform.tag + "_count") + 1;
+                t.GetChild(1).GetChild(1).GetComponent<Text>().text = liczba.ToString();
+                PlayerPrefs.SetInt(this.transform.tag + "_count", liczba);
                 Invoke("zniszcz", 0.16f);
                 return;
             }
