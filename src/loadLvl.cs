@@ -4,8 +4,6 @@
 using UnityEngine;
 
 public class loadLvl : MonoBehaviour {
-	
-	public loadLvl(){}
 
 	public void load()
 	{

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class lvlExpCoins : MonoBehaviour {
-	
-	public lvlExpCoins(){}
 
 	void Start () {
 		transform.GetChild(0).GetComponent<Text>().text = string.Format("LEVEL: {0}", PlayerPrefs.GetInt("lvlOfPlayer").ToString());

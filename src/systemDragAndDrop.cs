@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 
-public class systemDragAndDrop : MonoBehaviour,  IBeginDragHandler, IDragHandler, IEndDragHandler, IEventSystemHandler {
+public class systemDragAndDrop : MonoBehaviour,  IBeginDragHandler, IDragHandler, IEndDragHandler {
 
     private GameObject mojGameObj;
     private GameObject mojChild;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 
-public class systemDrop : MonoBehaviour, IDropHandler, IEventSystemHandler {
+public class systemDrop : MonoBehaviour, IDropHandler {
 
   
     public void OnDrop(PointerEventData eventData) {
